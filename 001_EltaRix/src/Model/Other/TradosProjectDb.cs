@@ -7,6 +7,7 @@ using EltaRix.Model.Spr;
 using DevExpress.Xpo;
 using KeyAttribute = DevExpress.Xpo.KeyAttribute;
 using DisplayNameAttribute = DevExpress.Xpo.DisplayNameAttribute;
+using AssociationAttribute = DevExpress.Xpo.AssociationAttribute;
 
 namespace EltaRix.Model.Other
 {

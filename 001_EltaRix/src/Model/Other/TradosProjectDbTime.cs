@@ -2,7 +2,6 @@ using DevExpress.Xpo;
 using System;
 using System.Linq;
 using DevExpress.Xpo.Metadata;
-using EltaRix.Properties;
 using EltaRix.Model.Spr;
 using EltaRix.Model.Doc;
 using EltaRix.Model.Enum;

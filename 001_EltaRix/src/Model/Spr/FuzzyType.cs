@@ -2,6 +2,7 @@ using EltaRix.Model.Enum;
 using DevExpress.Xpo;
 using System.ComponentModel;
 using System.ComponentModel.DataAnnotations;
+using AssociationAttribute = DevExpress.Xpo.AssociationAttribute;
 
 namespace EltaRix.Model.Spr
 {

@@ -3,6 +3,7 @@ using DevExpress.Xpo;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel;
 using KeyAttribute = DevExpress.Xpo.KeyAttribute;
+using AssociationAttribute = DevExpress.Xpo.AssociationAttribute;
 
 namespace EltaRix.Model.Spr
 {

@@ -1,0 +1,76 @@
+using System;
+using DevExpress.Xpo;
+using EltaRix.Model.Spr;
+
+namespace EltaRix.Model.Doc
+{
+    /// <summary>
+    /// What invoices and quotes share; not mapped to a table of its own. The taxes, status and lines
+    /// are declared on each document, because their associations are named per document kind.
+    /// </summary>
+    [NonPersistent]
+    public class DocumentBase : EntityBase
+    {
+        string fNumber;
+        DateTime fDate;
+        Customer fCustomer;
+        Currency fCurrency;
+        FuzzyTypeKit fFuzzyTypeSet;
+        string fNotes;
+        string fTemplateName;
+
+        public DocumentBase(Session session) : base(session) { }
+
+        [Size(100)]
+        public string Number
+        {
+            get { return fNumber; }
+            set { SetPropertyValue("Number", ref fNumber, value); }
+        }
+
+        public DateTime Date
+        {
+            get { return fDate; }
+            set { SetPropertyValue("Date", ref fDate, value); }
+        }
+
+        [Association]
+        public Customer Customer
+        {
+            get { return fCustomer; }
+            set { SetPropertyValue("Customer", ref fCustomer, value); }
+        }
+
+        [Association]
+        public Currency Currency
+        {
+            get { return fCurrency; }
+            set { SetPropertyValue("Currency", ref fCurrency, value); }
+        }
+
+        [Association, DevExpress.Xpo.DisplayName("Fuzzy scheme")]
+        public FuzzyTypeKit FuzzyTypeSet
+        {
+            get { return fFuzzyTypeSet; }
+            set { SetPropertyValue("FuzzyTypeSet", ref fFuzzyTypeSet, value); }
+        }
+
+        [Size(2000)]
+        public string Notes
+        {
+            get { return fNotes; }
+            set { SetPropertyValue("Notes", ref fNotes, value); }
+        }
+
+        /// <summary>
+        /// Name of the ReportTemplate to print with; empty leaves the choice to the customer's and
+        /// the user's defaults.
+        /// </summary>
+        [Size(300), DevExpress.Xpo.DisplayName("Template")]
+        public string TemplateName
+        {
+            get { return fTemplateName; }
+            set { SetPropertyValue("TemplateName", ref fTemplateName, value); }
+        }
+    }
+}

@@ -1,0 +1,17 @@
+using DevExpress.Xpo;
+using DevExpress.XtraReports.UI;
+
+namespace EltaRix.Reports
+{
+    /// <summary>
+    /// The newer predefined invoice layout, stored by Initializer as "Invoice v2".
+    /// </summary>
+    public class Invoice_v8 : XtraReport
+    {
+        public Invoice_v8()
+        {
+            DisplayName = "Invoice v2";
+            DataSource = new XPObjectSource { EntityType = typeof(Model.Doc.Invoice), ConnectionString = Initializer.ConnectionStringReports };
+        }
+    }
+}
