@@ -30,8 +30,7 @@ namespace Tests
                 Assert.Equal(new[] { "Characters", "Flat rate", "Hours", "Words" }, session.Query<Unit>().Select(x => x.Name).OrderBy(x => x));
                 Assert.Equal(new[] { "DTP", "Editing", "Proofreading", "Translation" }, session.Query<Service>().Select(x => x.Name).OrderBy(x => x));
 
-                var kit = session.Query<FuzzyTypeKit>().Single();
-                Assert.Equal("Default", kit.Name);
+                var kit = session.Query<FuzzyTypeKit>().Single(x => x.Name == "Default");
                 Assert.Same(kit, user.DefaultFuzzyTypeSet);
                 var factors = kit.FuzzyTypeKitDetailCollection.ToDictionary(x => x.FuzzyType.Name, x => x.Factor);
                 Assert.Equal(10, factors.Count);

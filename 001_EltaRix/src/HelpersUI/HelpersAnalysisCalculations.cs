@@ -12,6 +12,7 @@ using System.Windows.Forms;
 using Sdl.Core.Globalization;
 using Sdl.Desktop.IntegrationApi;
 using DevExpress.XtraEditors;
+using Language = Sdl.Core.Globalization.Language;
 
 namespace EltaRix.HelpersUI
 {
@@ -248,6 +249,8 @@ namespace EltaRix.HelpersUI
                         WorkType = itemGroup.Key.WorkType
                     });
                 }
+                // Each project's lines are grouped once, so none is billed again with the next project.
+                items.Clear();
 
                 if (includeTimeTrackerMode > 0)
                 {
@@ -396,7 +399,7 @@ namespace EltaRix.HelpersUI
                     }
                     else
                     {
-                        item.FuzzyType = query.FirstOrDefault(x => x.FuzzyTypeMatch == FuzzyTypeMatch.New);
+                        item.FuzzyType = query.FirstOrDefault();
                     }
                 }
             }
