@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using DevExpress.Xpo;
 using EltaRix.Model.Spr;
 
@@ -9,7 +11,7 @@ namespace EltaRix.Model.Doc
     /// are declared on each document, because their associations are named per document kind.
     /// </summary>
     [NonPersistent]
-    public class DocumentBase : EntityBase
+    public abstract class DocumentBase : EntityBase
     {
         string fNumber;
         DateTime fDate;
@@ -72,5 +74,34 @@ namespace EltaRix.Model.Doc
             get { return fTemplateName; }
             set { SetPropertyValue("TemplateName", ref fTemplateName, value); }
         }
+
+        /// <summary>
+        /// Decimals of amounts: the customer's rounding, else 2.
+        /// </summary>
+        public int Round => Customer?.Round ?? 2;
+
+        /// <summary>
+        /// Sum of the line amounts, raised to the customer's minimal charge when there are lines.
+        /// </summary>
+        public decimal Net
+        {
+            get
+            {
+                var lines = DocumentLines.ToList();
+                decimal net = lines.Sum(x => x.Amount);
+                return lines.Count > 0 && Customer != null && net < Customer.MinCharge ? Customer.MinCharge : net;
+            }
+        }
+
+        /// <summary>
+        /// Net plus each of the three taxes.
+        /// </summary>
+        public decimal Total => Net + DocumentTaxes.Sum(x => TaxAmount(x));
+
+        public decimal TaxAmount(Tax tax) => tax == null ? 0 : tax.CalculateTaxAmount(Net, Round);
+
+        protected abstract IEnumerable<DocumentLineBase> DocumentLines { get; }
+
+        protected abstract IEnumerable<Tax> DocumentTaxes { get; }
     }
 }

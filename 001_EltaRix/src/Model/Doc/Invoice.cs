@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.ComponentModel;
 using DevExpress.Xpo;
 using EltaRix.Model.Enum;
@@ -49,5 +50,9 @@ namespace EltaRix.Model.Doc
         /// </summary>
         [Association, Aggregated, Browsable(false)]
         public XPCollection<InvoiceDetail> InvoiceDetailCollection { get { return GetCollection<InvoiceDetail>("InvoiceDetailCollection"); } }
+
+        protected override IEnumerable<DocumentLineBase> DocumentLines => InvoiceDetailCollection;
+
+        protected override IEnumerable<Tax> DocumentTaxes => new[] { Tax1, Tax2, Tax3 };
     }
 }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.ComponentModel;
 using DevExpress.Xpo;
 using EltaRix.Model.Enum;
@@ -49,5 +50,9 @@ namespace EltaRix.Model.Doc
         /// </summary>
         [Association, Aggregated, Browsable(false)]
         public XPCollection<QuoteItem> QuoteItemCollection { get { return GetCollection<QuoteItem>("QuoteItemCollection"); } }
+
+        protected override IEnumerable<DocumentLineBase> DocumentLines => QuoteItemCollection;
+
+        protected override IEnumerable<Tax> DocumentTaxes => new[] { Tax1, Tax2, Tax3 };
     }
 }

@@ -1,0 +1,13 @@
+using System.Collections;
+using EltaRix.Model;
+using EltaRix.Model.Doc;
+
+namespace EltaRix.Views
+{
+    public class QuoteEdit : DocumentEdit<Quote, QuoteItem>
+    {
+        public QuoteEdit() : base("Quote", "QuoteList", EntityType.Quote) { }
+
+        protected override IList LinesOf(Quote record) => record.QuoteItemCollection;
+    }
+}
