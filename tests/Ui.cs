@@ -28,7 +28,17 @@ namespace Tests
             root.Controls.Cast<Control>().Select(c => c as T != null && (match == null || match((T)c)) ? (T)c : Find(c, match)).FirstOrDefault(c => c != null);
 
         /// <summary>The record's own fields of an edit page, not those of its lines.</summary>
-        public static FieldEditor Header(Control page) => Find<FieldEditor>(page, f => !(f.Parent is RecordGrid));
+        public static FieldEditor Header(Control page) => Find<FieldEditor>(page, f => !(f.Parent is RecordGrid) && f.Current is DevExpress.Xpo.XPBaseObject);
+
+        /// <summary>The editor beside the caption.</summary>
+        public static T Field<T>(FieldEditor editor, string caption) where T : Control
+        {
+            var controls = editor.Controls.Cast<Control>().ToList();
+            return (T)controls[controls.FindIndex(c => c is Label && c.Text == caption) + 1];
+        }
+
+        public static void Choose(ComboBox combo, string text) =>
+            combo.SelectedIndex = combo.Items.Cast<object>().Select(x => x.ToString()).ToList().IndexOf(text);
 
         public static void Click(Control root, string text) => Find<Button>(root, b => b.Text == text).PerformClick();
 

@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using DevExpress.Xpo;
 using EltaRix.Model;
 using EltaRix.Model.Doc;
+using EltaRix.Model.Enum;
 using EltaRix.Model.Spr;
 using EltaRix.Views;
 using Xunit;
@@ -54,6 +55,13 @@ namespace Tests
         public void OpenShowsTheRecordAndCopyANewDocumentWithItsLines()
         {
             var id = SavedInvoice("V-1");
+            using (var uow = new UnitOfWork())
+            {
+                var invoice = uow.GetObjectByKey<Invoice>(id);
+                invoice.Date = new DateTime(2025, 2, 3);
+                invoice.Status = InvoiceStatus.Paid;
+                uow.CommitChanges();
+            }
             using (new ViewHost())
             {
                 MainView.GoToPage("InvoiceList");
@@ -66,6 +74,9 @@ namespace Tests
                 Click(Page, "Copy");
                 var copy = (Invoice)Header(Page).Current;
                 Assert.NotEqual(id, copy.Id);
+                Assert.Null(copy.Number);
+                Assert.Equal(InvoiceStatus.Created, copy.Status);
+                Assert.Equal(DateTime.Today, copy.Date);
                 Assert.Equal("Viewer", copy.Customer.Name);
                 Assert.Equal("Line of V-1", copy.InvoiceDetailCollection.Single().Description);
             }

@@ -57,7 +57,8 @@ namespace DevExpress.XtraReports.Extensions
     /// <summary>Where the designer loads and saves layouts by URL; one extension is registered for all designers.</summary>
     public abstract class ReportStorageExtension
     {
-        internal static ReportStorageExtension Registered { get; private set; }
+        /// <summary>The extension registered for all designers and reports.</summary>
+        public static ReportStorageExtension Registered { get; private set; }
 
         public static void RegisterExtensionGlobal(ReportStorageExtension extension) => Registered = extension;
 

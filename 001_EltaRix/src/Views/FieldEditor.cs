@@ -60,17 +60,38 @@ namespace EltaRix.Views
         public static string Text(object value) =>
             value is XPBaseObject ? value.GetType().GetProperty("Name")?.GetValue(value) as string : value?.ToString();
 
+        /// <summary>The member the last edit changed.</summary>
+        public string ChangedMember { get; private set; }
+
         /// <summary>Shows the object (null empties and disables the editors); drop-downs take their
         /// choices from the session.</summary>
         public void Bind(Session session, object obj)
         {
-            loading = true;
             current = obj;
             Enabled = obj != null;
             foreach (var field in fields)
             {
+                if (!(field.Value is ComboBox combo)) continue;
                 var type = Nullable.GetUnderlyingType(field.Key.PropertyType) ?? field.Key.PropertyType;
-                object value = obj == null ? null : field.Key.GetValue(obj);
+                IEnumerable items = type.IsEnum ? Enum.GetValues(type)
+                    : choices.ContainsKey(field.Key.Name) ? choices[field.Key.Name](session)
+                    : (IEnumerable)typeof(Session).GetMethod("Query").MakeGenericMethod(type).Invoke(session, null);
+                loading = true;
+                combo.Items.Clear();
+                if (!type.IsEnum) combo.Items.Add(new Choice());
+                foreach (var item in items)
+                    combo.Items.Add(new Choice { Value = item });
+            }
+            ShowValues();
+        }
+
+        /// <summary>Shows the object's values again, after code changed them.</summary>
+        public void ShowValues()
+        {
+            loading = true;
+            foreach (var field in fields)
+            {
+                object value = current == null ? null : field.Key.GetValue(current);
                 switch (field.Value)
                 {
                     case CheckBox check: check.Checked = value is bool b && b; break;
@@ -79,16 +100,7 @@ namespace EltaRix.Views
                         date.Checked = value != null;
                         if (value != null) date.Value = (DateTime)value < date.MinDate ? date.MinDate : (DateTime)value;
                         break;
-                    case ComboBox combo:
-                        IEnumerable items = type.IsEnum ? Enum.GetValues(type)
-                            : choices.ContainsKey(field.Key.Name) ? choices[field.Key.Name](session)
-                            : (IEnumerable)typeof(Session).GetMethod("Query").MakeGenericMethod(type).Invoke(session, null);
-                        combo.Items.Clear();
-                        if (!type.IsEnum) combo.Items.Add(new Choice());
-                        foreach (var item in items)
-                            combo.Items.Add(new Choice { Value = item });
-                        combo.SelectedItem = combo.Items.Cast<Choice>().FirstOrDefault(x => Equals(x.Value, value));
-                        break;
+                    case ComboBox combo: combo.SelectedItem = combo.Items.Cast<Choice>().FirstOrDefault(x => Equals(x.Value, value)); break;
                     default: field.Value.Text = value as string ?? ""; break;
                 }
             }
@@ -137,6 +149,7 @@ namespace EltaRix.Views
         {
             if (loading || current == null) return;
             property.SetValue(current, value);
+            ChangedMember = property.Name;
             ValueChanged?.Invoke(this, EventArgs.Empty);
         }
     }

@@ -20,6 +20,7 @@ namespace EltaRix.Model.Doc
         FuzzyTypeKit fFuzzyTypeSet;
         string fNotes;
         string fTemplateName;
+        int fCounter;
 
         public DocumentBase(Session session) : base(session) { }
 
@@ -73,6 +74,16 @@ namespace EltaRix.Model.Doc
         {
             get { return fTemplateName; }
             set { SetPropertyValue("TemplateName", ref fTemplateName, value); }
+        }
+
+        /// <summary>
+        /// The counter Number was made from on the first save; 0 until then.
+        /// </summary>
+        [System.ComponentModel.Browsable(false)]
+        public int Counter
+        {
+            get { return fCounter; }
+            set { SetPropertyValue("Counter", ref fCounter, value); }
         }
 
         /// <summary>
