@@ -60,7 +60,8 @@ namespace Tests
         public void ValuesSurviveANewSession()
         {
             Guid invoiceId;
-            var logo = new byte[] { 1, 2, 3 };
+            var logo = new System.IO.MemoryStream();
+            new System.Drawing.Bitmap(2, 2).Save(logo, System.Drawing.Imaging.ImageFormat.Png);
             using (var uow = new UnitOfWork())
             {
                 var customer = new Customer(uow) { Name = "Stored", MinCharge = 12.345m, DefaultCurrency = uow.Query<Currency>().First(x => x.Name == "EUR") };
@@ -68,7 +69,7 @@ namespace Tests
                 invoice.InvoiceDetailCollection.Add(new InvoiceDetail(uow) { Quantity = 1.5m, Rate = 0.125m, TradosProjectId = Guid.Empty });
                 invoiceId = invoice.Id;
                 var user = uow.Query<User>().First();
-                user.LogoEmbed = logo;
+                user.LogoEmbed = logo.ToArray();
                 user.InvoiceNumberResetDate = new DateTime(2026, 1, 1);
                 uow.CommitChanges();
             }
@@ -87,7 +88,7 @@ namespace Tests
                 Assert.Equal(Guid.Empty, line.TradosProjectId);
                 Assert.Null(line.Unit);
                 var user = session.Query<User>().First();
-                Assert.Equal(logo, user.LogoEmbed);
+                Assert.Equal(logo.ToArray(), user.LogoEmbed);
                 Assert.Equal(new DateTime(2026, 1, 1), user.InvoiceNumberResetDate);
             }
         }

@@ -1,8 +1,13 @@
-// Stand-in for Trados Studio's API (see README): the application and its projects view.
+// Stand-in for Trados Studio's API (see README): the application, its controllers and services,
+// and the projects view and editor. The host window listens to its events to show what plug-ins add.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using Sdl.Desktop.IntegrationApi;
+using Sdl.Desktop.IntegrationApi.Extensions;
+using Sdl.Desktop.IntegrationApi.Interfaces;
 using Sdl.ProjectAutomation.FileBased;
 using Sdl.TranslationStudioAutomation.IntegrationApi.Internal;
 
@@ -22,13 +27,55 @@ namespace Sdl.TranslationStudioAutomation.IntegrationApi.Internal
     public class SdlTradosStudioApplication
     {
         readonly Dictionary<Type, object> controllers = new Dictionary<Type, object>();
+        readonly List<object> services = new List<object> { new StudioEventAggregator() };
+        readonly List<Assembly> plugins = new List<Assembly>();
 
-        public T GetController<T>() where T : class, new()
+        /// <summary>A view was activated; the host shows it.</summary>
+        public event Action<AbstractViewController> ViewActivated;
+
+        /// <summary>Studio's events, as plug-ins publish them.</summary>
+        public StudioEventAggregator Events => GetService<StudioEventAggregator>();
+
+        /// <summary>
+        /// Loads a plug-in as Studio does at start: its application initializers run once, then its
+        /// views are created. Its actions, ribbon groups and view parts are found by their attributes.
+        /// </summary>
+        public void LoadPlugin(Assembly plugin)
         {
-            if (!controllers.TryGetValue(typeof(T), out var controller))
-                controllers[typeof(T)] = controller = new T();
-            return (T)controller;
+            if (plugins.Contains(plugin)) return;
+            plugins.Add(plugin);
+            foreach (var type in plugin.GetTypes().Where(t => t.IsDefined(typeof(ApplicationInitializerAttribute))))
+                ((IApplicationInitializer)Activator.CreateInstance(type)).Execute();
+            foreach (var type in plugin.GetTypes().Where(t => t.IsDefined(typeof(ViewAttribute))))
+                GetController(type);
         }
+
+        public IEnumerable<Type> PluginTypes => plugins.SelectMany(p => p.GetTypes());
+
+        public T GetController<T>() where T : class, new() => (T)GetController(typeof(T));
+
+        public object GetController(Type type)
+        {
+            if (controllers.TryGetValue(type, out var controller)) return controller;
+            controllers[type] = controller = Activator.CreateInstance(type);
+            (controller as AbstractViewController)?.RunInitialize();
+            (controller as AbstractViewPartController)?.RunInitialize();
+            return controller;
+        }
+
+        public T GetService<T>() where T : class => services.OfType<T>().FirstOrDefault();
+
+        public void ExecuteAction<T>() where T : AbstractAction, new() => new T().Run();
+
+        internal void OnViewActivated(AbstractViewController controller) => ViewActivated?.Invoke(controller);
+    }
+
+    /// <summary>Passes each published event on to whoever listens, the host window above all.</summary>
+    public class StudioEventAggregator : IStudioEventAggregator
+    {
+        public event Action<object> Published;
+
+        public void Publish<TEvent>(TEvent studioEvent) => Published?.Invoke(studioEvent);
     }
 }
 
@@ -56,6 +103,9 @@ namespace Sdl.TranslationStudioAutomation.IntegrationApi
         /// <summary>The projects picked in the list; the host window and tests set them.</summary>
         public IEnumerable<FileBasedProject> SelectedProjects { get; set; } = new FileBasedProject[0];
 
+        /// <summary>The project opened last.</summary>
+        public FileBasedProject CurrentProject { get; private set; }
+
         public IEnumerable<FileBasedProject> GetAllProjects()
         {
             if (projects == null) RefreshProjects();
@@ -68,6 +118,29 @@ namespace Sdl.TranslationStudioAutomation.IntegrationApi
                 ? Directory.GetFiles(ProjectsFolder, "*.sdlproj", SearchOption.AllDirectories).OrderBy(x => x).Select(x => new FileBasedProject(x)).ToList()
                 : new List<FileBasedProject>();
             ProjectsChanged?.Invoke(this, EventArgs.Empty);
+        }
+
+        public void Open(FileBasedProject project) => CurrentProject = project;
+    }
+
+    /// <summary>A document open in the editor: here, a project as a whole.</summary>
+    public class Document
+    {
+        public Document(FileBasedProject project) { Project = project; }
+
+        public FileBasedProject Project { get; }
+    }
+
+    public class EditorController
+    {
+        public Document ActiveDocument { get; private set; }
+
+        public event EventHandler ActiveDocumentChanged;
+
+        public void Open(FileBasedProject project)
+        {
+            ActiveDocument = new Document(project);
+            ActiveDocumentChanged?.Invoke(this, EventArgs.Empty);
         }
     }
 }

@@ -21,11 +21,12 @@ namespace EltaRix.Views
         object current;
         bool loading;
 
-        /// <summary>An item of a drop-down; null stands for "none".</summary>
+        /// <summary>An item of a drop-down; null stands for "none". Mono's drop-down fails on typing
+        /// when an item reads as empty, so no item does.</summary>
         class Choice
         {
             public object Value;
-            public override string ToString() => Text(Value);
+            public override string ToString() => Text(Value) is string text && text.Length > 0 ? text : "(none)";
         }
 
         public FieldEditor(Type type, string[] members, IDictionary<string, Func<Session, IEnumerable<string>>> choices = null)

@@ -49,8 +49,8 @@ namespace EltaRix.Views
             using (var dialog = new OpenFileDialog { Filter = "Images|*.png;*.jpg;*.jpeg;*.bmp;*.gif" })
             {
                 if (dialog.ShowDialog() != DialogResult.OK) return;
+                logo.Image = Image.FromFile(dialog.FileName);
                 Record.LogoEmbed = File.ReadAllBytes(dialog.FileName);
-                logo.Image = Image.FromStream(new MemoryStream(Record.LogoEmbed));
             }
         }
 
