@@ -48,11 +48,12 @@ namespace Tests
         static T Shown<T>() where T : Control => (T)MainView.Navigator.SelectedPage.Controls[0];
 
         [Fact]
-        public void StartOpensTheDatabaseAndRegistersTheReportStorage()
+        public void StartOpensTheDatabaseRegistersTheReportStorageAndOpensTheService()
         {
             Management();
             Assert.IsType<ReportStorage>(ReportStorageExtension.Registered);
             Assert.NotEmpty(ReportStorageExtension.Registered.GetData("Quote v1"));
+            Assert.Equal(System.ServiceModel.CommunicationState.Opened, PluginInitializer.ServiceHost.State);
         }
 
         [Fact]

@@ -127,9 +127,8 @@ namespace EvvaVo_Plug_in
         /// <returns>Collection of actual files in project</returns>
         public static List<TradosAnalysisFile> GetJobAnalysisFiles(FileBasedProject project, Language language)
         {
-            // Reports are looked for under the root of the drive holding the project file, not
-            // under the project folder. For a project file on C:, that is C:\Reports.
-            string pathRoot = Path.GetPathRoot(project.FilePath);
+            // Reports are looked for in the project's own folder, where Studio writes them.
+            string pathRoot = Path.GetDirectoryName(project.FilePath);
             string pathReports = Path.Combine(pathRoot, "Reports");
             var collectionFiles = new List<TradosAnalysisFile>();
             
@@ -270,7 +269,6 @@ namespace EvvaVo_Plug_in
 
             // We have to prepare our data in a format acceptable by our ITradosPluginResponder class - CreateJob function
             List<TradosAnalysis> result = new List<TradosAnalysis>();
-            List<TradosAnalysisFuzzy> collectionFuzzies = new List<TradosAnalysisFuzzy>();
             if (analyses != null)
             {
                 foreach (var tradosAnalysis in analyses)
@@ -311,7 +309,8 @@ namespace EvvaVo_Plug_in
                     analysisObject.NewWords += perfectAndInContext.New.Words;
                     analysisObject.RepetitionsChars += perfectAndInContext.Repetitions.Characters;
                     analysisObject.RepetitionsWords += perfectAndInContext.Repetitions.Words;
-                    // Handle fuzzy sums
+                    // Handle fuzzy sums, per target language
+                    List<TradosAnalysisFuzzy> collectionFuzzies = (analysisObject.Fuzzies ?? new TradosAnalysisFuzzy[0]).ToList();
                     if (perfectAndInContext.Fuzzy.Any())
                     {
                         foreach (var fuzzyCountData in perfectAndInContext.Fuzzy)
@@ -332,9 +331,6 @@ namespace EvvaVo_Plug_in
                             fuzzy.Words += fuzzyCountData.Words;
                         }
                     }
-                    // Each result entry receives a snapshot array taken at this point, so later
-                    // additions to the running fuzzy list appear only in arrays assigned after
-                    // them.
                     analysisObject.Fuzzies = collectionFuzzies.ToArray();
                 }
             }

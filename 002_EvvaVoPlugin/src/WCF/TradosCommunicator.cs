@@ -268,12 +268,20 @@ namespace EvvaVo_Plug_in.WCF
 
         public bool AddFiles(string projectPath, string[] files)
         {
-            return false;
+            if (!System.IO.File.Exists(projectPath)) return false;
+            var proj = new FileBasedProject(projectPath);
+            proj.AddFiles(files);
+            proj.Save();
+            return true;
         }
 
         public bool AddReferenceFiles(string projectPath, string[] files)
         {
-            return false;
+            if (!System.IO.File.Exists(projectPath)) return false;
+            var proj = new FileBasedProject(projectPath);
+            proj.SetFileRole(proj.AddFiles(files).GetIds(), FileRole.Reference);
+            proj.Save();
+            return true;
         }
 
         public string GetAnalysisFiles(string projectPath, string languageCode)
