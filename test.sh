@@ -5,7 +5,7 @@ cd "$(dirname "$0")"
 export MONO_IOMAP=all
 runner="${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
 
-if ! dotnet build tests/Tests.csproj -nologo -v q; then
+if ! dotnet build examples/StudioHost/StudioHost.csproj -nologo -v q || ! dotnet build tests/Tests.csproj -nologo -v q; then
     echo "Tests: 0 passed, 0 failed (the build failed)"
     exit 1
 fi
