@@ -67,7 +67,11 @@ namespace EltaRix.Views
             ButtonBar.Controls.Add(totals);
             Fields.ValueChanged += (s, e) =>
             {
-                if (Fields.ChangedMember == "Customer" && IsNew) ApplyDefaults();
+                if (Fields.ChangedMember == "Customer" && IsNew)
+                {
+                    ApplyDefaults(Record);
+                    Fields.ShowValues();
+                }
                 ShowTotals();
             };
             Lines.Editor.ValueChanged += (s, e) => LineChanged((TLine)Lines.Current, Lines.Editor.ChangedMember);
@@ -106,22 +110,20 @@ namespace EltaRix.Views
             doc.Date = DateTime.Today;
             var customerId = BaseTradosProjects?.FirstOrDefault()?.CustomerId;
             if (customerId != null) doc.Customer = Uow.GetObjectByKey<Customer>(customerId.Value);
-            Record = doc;
-            ApplyDefaults();
+            ApplyDefaults(doc);
             return doc;
         }
 
         /// <summary>The customer's currency, taxes, scheme and template; the user's where the customer has none.</summary>
-        void ApplyDefaults()
+        void ApplyDefaults(TDoc doc)
         {
             var user = Uow.Query<User>().FirstOrDefault();
-            var customer = Record.Customer;
-            Record.Currency = customer?.DefaultCurrency ?? user?.Currency;
-            typeof(TDoc).GetProperty("Tax1").SetValue(Record, customer?.DefaultTax1 ?? user?.DefaultTax1);
-            typeof(TDoc).GetProperty("Tax2").SetValue(Record, customer?.DefaultTax2 ?? user?.DefaultTax2);
-            Record.FuzzyTypeSet = customer?.DefaultFuzzyTypeSet ?? user?.DefaultFuzzyTypeSet;
-            Record.TemplateName = DefaultTemplate(customer, user);
-            Fields.ShowValues();
+            var customer = doc.Customer;
+            doc.Currency = customer?.DefaultCurrency ?? user?.Currency;
+            typeof(TDoc).GetProperty("Tax1").SetValue(doc, customer?.DefaultTax1 ?? user?.DefaultTax1);
+            typeof(TDoc).GetProperty("Tax2").SetValue(doc, customer?.DefaultTax2 ?? user?.DefaultTax2);
+            doc.FuzzyTypeSet = customer?.DefaultFuzzyTypeSet ?? user?.DefaultFuzzyTypeSet;
+            doc.TemplateName = DefaultTemplate(customer, user);
         }
 
         object NewLine() => Activator.CreateInstance(typeof(TLine), Uow);

@@ -107,9 +107,14 @@ namespace EltaRix.Model.Doc
         /// <summary>
         /// Net plus each of the three taxes.
         /// </summary>
-        public decimal Total => Net + DocumentTaxes.Sum(x => TaxAmount(x));
-
-        public decimal TaxAmount(Tax tax) => tax == null ? 0 : tax.CalculateTaxAmount(Net, Round);
+        public decimal Total
+        {
+            get
+            {
+                decimal net = Net;
+                return net + DocumentTaxes.Where(x => x != null).Sum(x => x.CalculateTaxAmount(net, Round));
+            }
+        }
 
         protected abstract IEnumerable<DocumentLineBase> DocumentLines { get; }
 
