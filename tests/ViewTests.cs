@@ -2,6 +2,8 @@ using System;
 using System.Linq;
 using System.Windows.Forms;
 using DevExpress.Xpo;
+using DevExpress.XtraReports.UI;
+using EltaRix;
 using EltaRix.Model;
 using EltaRix.Model.Doc;
 using EltaRix.Model.Enum;
@@ -138,11 +140,11 @@ namespace Tests
         [Fact]
         public void OnlyUserTemplatesAreDeleted()
         {
-            using (var uow = new UnitOfWork())
-            {
-                new ReportTemplate(uow) { Name = "Scratch", EntityType = EntityType.Invoice };
-                uow.CommitChanges();
-            }
+            // Saved under a new name, a quote layout is a quote template.
+            var storage = new ReportStorage(new UnitOfWork());
+            storage.SetData(new XtraReport { DataSource = new XPObjectSource { EntityType = typeof(Quote) } }, "Scratch");
+            using (var session = new Session())
+                Assert.Contains("Scratch", TemplateList.Names(session, EntityType.Quote));
             using (new ViewHost())
             {
                 MainView.GoToPage("TemplateList");
@@ -156,6 +158,7 @@ namespace Tests
                 Assert.Contains(session.Query<ReportTemplate>(), x => x.Name == "Invoice v1");
                 Assert.DoesNotContain(session.Query<ReportTemplate>(), x => x.Name == "Scratch");
             }
+            Assert.DoesNotContain("Scratch", storage.GetStandardUrls(null));
         }
 
         [Fact]

@@ -115,6 +115,7 @@ namespace EltaRix
         // extension before serializing, so the stored layout carries its own id.
         item = new ReportTemplate(Session);
         item.Name = url;
+        item.EntityType = (report.DataSource as XPObjectSource)?.EntityType == typeof(EltaRix.Model.Doc.Quote) ? EntityType.Quote : EntityType.Invoice;
 
         // -----------
         Session.CommitChanges();
@@ -214,6 +215,8 @@ namespace EltaRix
     private List<string> GetUrlsCore(Predicate<string> method)
     {
       List<string> udls = new List<string>();
+      // Reloaded because the Printing templates page deletes rows through its own unit of work.
+      items.Reload();
       foreach (ReportTemplate item in Items)
         if (method == null || method(item.Id.ToString()))
           udls.Add(item.Name);
