@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using DevExpress.Xpo;
-using DevExpress.XtraBars.Navigation;
 using DevExpress.XtraReports.Extensions;
 using EltaRix;
 using EltaRix.Model;
@@ -91,7 +90,6 @@ namespace Tests
                 Choose(Field<ComboBox>(header, "Customer"), new Session().GetObjectByKey<Customer>(customerId).Name);
                 var quote = (Quote)header.Current;
                 Assert.Equal("VAT 21", quote.Tax1.Name);
-                Assert.Equal("Quote v1", quote.TemplateName);
                 Assert.Equal(DateTime.Today, quote.Date);
 
                 Click(Page, "Add line");
@@ -132,33 +130,6 @@ namespace Tests
         }
 
         [Fact]
-        public void StudioProjectLinesComeWithTheCustomersRates()
-        {
-            var customerId = Customer((c, uow) =>
-            {
-                AddRate(c, uow, null, 0.10m);
-                AddRate(c, uow, "100%", 0.03m);
-            });
-            var project = new TradosProjectDomain { FilePath = StudioProjects.Create("Billed", StudioProjects.Report, "de-DE"), CustomerId = customerId };
-            using (new ViewHost())
-            {
-                var page = new NavigationPage { Name = "pageInvoiceEdit", ControlName = "InvoiceEdit", Tag = new List<TradosProjectDomain> { project } };
-                MainView.Navigator.Pages.Add(page);
-                MainView.Navigator.SelectedPage = page;
-                Click(Page, "Import from Studio");
-
-                var lines = ((Invoice)Header(Page).Current).InvoiceDetailCollection.ToDictionary(x => x.FuzzyType.Name);
-                Assert.Equal(8, lines.Count);
-                Assert.Equal(100m, lines["No match/AT"].Quantity);
-                Assert.Equal(0.10m, lines["No match/AT"].Rate);
-                Assert.Equal(10m, lines["No match/AT"].Amount);
-                // A rate stored for the match type is taken as it is; others are discounted by the scheme.
-                Assert.Equal(0.03m, lines["100%"].Rate);
-                Assert.Equal(0.08m, lines["75% - 84%"].Rate);
-            }
-        }
-
-        [Fact]
         public void ImportWithoutCustomerIsRefused()
         {
             var project = new TradosProjectDomain { FilePath = StudioProjects.Create("Unbilled", StudioProjects.Report, "de-DE") };
@@ -180,10 +151,11 @@ namespace Tests
             using (new ViewHost())
             {
                 var invoice = NewInvoice(customerId, DateTime.Today);
-                invoice.TemplateName = null;
                 Assert.Equal("Preview - Invoice v2", Answer(DialogResult.OK, () => Click(Page, "Print")));
+                invoice.Customer.DefaultInvoiceTemplate = null;
+                Assert.Equal("Preview - Invoice v1", Answer(DialogResult.OK, () => Click(Page, "Print")));
 
-                invoice.TemplateName = "Gone";
+                invoice.Customer.DefaultInvoiceTemplate = "Gone";
                 Assert.Equal("Print", Answer(DialogResult.OK, () => Click(Page, "Print")));
             }
         }

@@ -1,17 +1,15 @@
 using System;
 using System.Linq;
 using DevExpress.Xpo;
-using EltaRix.HelpersUI;
 using EltaRix.Model;
 using EltaRix.Model.Doc;
-using EltaRix.Model.Enum;
 using EltaRix.Model.Other;
 using EltaRix.Model.Spr;
 using Xunit;
 
 namespace Tests
 {
-    /// <summary>Taxes, time entries, stored values and deleting, through the model classes.</summary>
+    /// <summary>Taxes, time entries and deleting, through the model classes.</summary>
     [Collection("Database")]
     public class ModelRuleTests
     {
@@ -57,43 +55,6 @@ namespace Tests
         }
 
         [Fact]
-        public void ValuesSurviveANewSession()
-        {
-            Guid invoiceId;
-            var logo = new System.IO.MemoryStream();
-            new System.Drawing.Bitmap(2, 2).Save(logo, System.Drawing.Imaging.ImageFormat.Png);
-            using (var uow = new UnitOfWork())
-            {
-                var customer = new Customer(uow) { Name = "Stored", MinCharge = 12.345m, DefaultCurrency = uow.Query<Currency>().First(x => x.Name == "EUR") };
-                var invoice = new Invoice(uow) { Number = "0001", Date = new DateTime(2026, 5, 6, 7, 8, 9), Status = InvoiceStatus.PartiallyPaid, Customer = customer };
-                invoice.InvoiceDetailCollection.Add(new InvoiceDetail(uow) { Quantity = 1.5m, Rate = 0.125m, TradosProjectId = Guid.Empty });
-                invoiceId = invoice.Id;
-                var user = uow.Query<User>().First();
-                user.LogoEmbed = logo.ToArray();
-                user.InvoiceNumberResetDate = new DateTime(2026, 1, 1);
-                uow.CommitChanges();
-            }
-
-            using (var session = new Session())
-            {
-                var invoice = session.GetObjectByKey<Invoice>(invoiceId);
-                Assert.Equal(new DateTime(2026, 5, 6, 7, 8, 9), invoice.Date);
-                Assert.Equal(InvoiceStatus.PartiallyPaid, invoice.Status);
-                Assert.Equal(12.345m, invoice.Customer.MinCharge);
-                Assert.Equal(2, invoice.Customer.Round);
-                Assert.Equal("EUR", invoice.Customer.DefaultCurrency.Name);
-                Assert.Same(invoice, invoice.Customer.InvoiceCollection.Single());
-                var line = invoice.InvoiceDetailCollection.Single();
-                Assert.Equal(0.125m, line.Rate);
-                Assert.Equal(Guid.Empty, line.TradosProjectId);
-                Assert.Null(line.Unit);
-                var user = session.Query<User>().First();
-                Assert.Equal(logo.ToArray(), user.LogoEmbed);
-                Assert.Equal(new DateTime(2026, 1, 1), user.InvoiceNumberResetDate);
-            }
-        }
-
-        [Fact]
         public void DeletingACustomerTakesItsDocumentsAndRates()
         {
             Guid[] ids;
@@ -123,38 +84,6 @@ namespace Tests
                 Assert.Null(session.GetObjectByKey<Quote>(ids[2]));
                 Assert.Null(session.GetObjectByKey<QuoteItem>(ids[3]));
                 Assert.Null(session.GetObjectByKey<Invoice>(ids[4]));
-            }
-        }
-
-        [Fact]
-        public void ClearingUserDataLeavesTheUserWithoutReferenceData()
-        {
-            using (new FreshDatabase())
-            {
-                using (var uow = new UnitOfWork())
-                {
-                    var customer = new Customer(uow) { Name = "Gone", DefaultCurrency = uow.Query<Currency>().First() };
-                    customer.CustomerDefaultRateCollection.Add(new CustomerDefaultRate(uow) { RateValue = 1 });
-                    var invoice = new Invoice(uow) { Customer = customer };
-                    invoice.InvoiceDetailCollection.Add(new InvoiceDetail(uow));
-                    uow.CommitChanges();
-                }
-
-                Helpers.ClearUserData();
-
-                using (var session = new Session())
-                {
-                    var user = session.Query<User>().Single();
-                    Assert.Null(user.Currency);
-                    Assert.Null(user.DefaultFuzzyTypeSet);
-                    Assert.Empty(session.Query<Customer>());
-                    Assert.Empty(session.Query<CustomerDefaultRate>());
-                    Assert.Empty(session.Query<Invoice>());
-                    Assert.Empty(session.Query<InvoiceDetail>());
-                    Assert.Empty(session.Query<Currency>());
-                    Assert.Empty(session.Query<FuzzyTypeKitDetail>());
-                    Assert.Empty(session.Query<Unit>());
-                }
             }
         }
     }

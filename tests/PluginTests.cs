@@ -79,6 +79,20 @@ namespace Tests
         public void NewProjectIsStoredAndItsNotificationOpensAnInvoiceWithItsLines()
         {
             Management();
+            Guid customerId;
+            using (var uow = new UnitOfWork())
+            {
+                var customer = new Customer(uow) { Name = "Notified" };
+                customer.CustomerDefaultRateCollection.Add(new CustomerDefaultRate(uow)
+                {
+                    WorkType = uow.Query<Service>().First(x => x.Name == "Translation"),
+                    Unit = uow.Query<Unit>().First(x => x.Name == "Words"),
+                    Currency = uow.Query<Currency>().First(x => x.Name == "USD"),
+                    RateValue = 0.10m
+                });
+                uow.CommitChanges();
+                customerId = customer.Id;
+            }
             var events = new List<object>();
             SdlTradosStudio.Application.Events.Published += events.Add;
             // The sync runs at most once a minute; this test's project must not wait for the next one.
@@ -95,10 +109,14 @@ namespace Tests
             var editor = Shown<InvoiceEdit>();
             Assert.Equal(file, editor.BaseTradosProjects.Single().FilePath);
             var invoice = (Invoice)Header(editor).Current;
-            invoice.Customer = invoice.Session.Query<Customer>().First();
+            invoice.Customer = invoice.Session.GetObjectByKey<Customer>(customerId);
             Click(editor, "Import from Studio");
             Assert.Equal(8, invoice.InvoiceDetailCollection.Count);
             Assert.All(invoice.InvoiceDetailCollection, x => Assert.Equal("Notified", x.TradosProjectName));
+            // The lines take the customer's rates, and their amounts follow.
+            var noMatch = invoice.InvoiceDetailCollection.Single(x => x.FuzzyType.Name == "No match/AT");
+            Assert.Equal(0.10m, noMatch.Rate);
+            Assert.Equal(10m, noMatch.Amount);
         }
 
         [Fact]

@@ -179,13 +179,16 @@ namespace Tests
         }
 
         [Fact]
-        public void ClearingDataFromSettingsLeavesNoCustomers()
+        public void ClearingDataFromSettingsLeavesTheUserWithoutReferenceData()
         {
             using (new FreshDatabase())
             {
                 using (var uow = new UnitOfWork())
                 {
-                    new Customer(uow) { Name = "Cleared" };
+                    var customer = new Customer(uow) { Name = "Cleared", DefaultCurrency = uow.Query<Currency>().First() };
+                    customer.CustomerDefaultRateCollection.Add(new CustomerDefaultRate(uow) { RateValue = 1 });
+                    var invoice = new Invoice(uow) { Customer = customer };
+                    invoice.InvoiceDetailCollection.Add(new InvoiceDetail(uow));
                     uow.CommitChanges();
                 }
                 using (new ViewHost())
@@ -194,7 +197,18 @@ namespace Tests
                     Answer(DialogResult.Yes, () => Click(Page, "Clear all data"));
                 }
                 using (var session = new Session())
+                {
+                    var user = session.Query<User>().Single();
+                    Assert.Null(user.Currency);
+                    Assert.Null(user.DefaultFuzzyTypeSet);
                     Assert.Empty(session.Query<Customer>());
+                    Assert.Empty(session.Query<CustomerDefaultRate>());
+                    Assert.Empty(session.Query<Invoice>());
+                    Assert.Empty(session.Query<InvoiceDetail>());
+                    Assert.Empty(session.Query<Currency>());
+                    Assert.Empty(session.Query<FuzzyTypeKitDetail>());
+                    Assert.Empty(session.Query<Unit>());
+                }
             }
         }
     }

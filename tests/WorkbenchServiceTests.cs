@@ -75,7 +75,6 @@ namespace Tests
             Assert.True(result.Key, result.Value);
             string path = Path.GetFullPath(result.Value);
             Assert.Contains(Projects.GetAllProjects(), x => x.FilePath == path);
-            Assert.Equal(path, Path.GetFullPath(Projects.CurrentProject.FilePath));
             var created = new FileBasedProject(path);
             Assert.Equal(new DateTime(2027, 1, 5), created.GetProjectInfo().DueDate);
             Assert.Equal(2, created.GetSourceLanguageFiles().Length);

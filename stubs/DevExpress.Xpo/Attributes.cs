@@ -34,16 +34,14 @@ namespace DevExpress.Xpo
     [AttributeUsage(AttributeTargets.Property)]
     public sealed class SizeAttribute : Attribute
     {
-        public SizeAttribute(int size) { Size = size; }
-        public int Size { get; }
+        public SizeAttribute(int size) { }
     }
 
     /// <summary>No lock field is kept by this ORM, so the setting only documents the model.</summary>
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class OptimisticLockingAttribute : Attribute
     {
-        public OptimisticLockingAttribute(bool enabled) { Enabled = enabled; }
-        public bool Enabled { get; }
+        public OptimisticLockingAttribute(bool enabled) { }
     }
 
     /// <summary>Caption shown for a member or an enum value.</summary>

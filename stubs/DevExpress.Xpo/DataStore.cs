@@ -11,17 +11,13 @@ namespace DevExpress.Xpo.DB
 {
     public enum AutoCreateOption
     {
-        DatabaseAndSchema,
-        SchemaOnly,
-        None,
-        SchemaAlreadyExists
+        DatabaseAndSchema
     }
 
     public delegate IDataStore DataStoreCreationFromStringDelegate(string connectionString, AutoCreateOption autoCreateOption, out IDisposable[] objectsToDisposeOnDisconnect);
 
     public interface IDataStore
     {
-        AutoCreateOption AutoCreateOption { get; }
         /// <summary>Creates the table, or the columns it lacks; the first column is the key.</summary>
         void UpdateSchema(string table, IList<KeyValuePair<string, Type>> columns);
         List<object[]> SelectData(string sql, params object[] parameters);
@@ -61,11 +57,9 @@ namespace DevExpress.Xpo.DB
         protected ConnectionProviderSql(IDbConnection connection, AutoCreateOption autoCreateOption)
         {
             Connection = connection;
-            AutoCreateOption = autoCreateOption;
         }
 
         public IDbConnection Connection { get; }
-        public AutoCreateOption AutoCreateOption { get; }
         public virtual IDbTransaction Transaction => transaction;
         protected virtual bool SupportCommandPrepare => false;
 
@@ -100,7 +94,6 @@ namespace DevExpress.Xpo.DB
 
         public void UpdateSchema(string table, IList<KeyValuePair<string, Type>> columns)
         {
-            if (AutoCreateOption != AutoCreateOption.DatabaseAndSchema && AutoCreateOption != AutoCreateOption.SchemaOnly) return;
             var existing = GetColumns(table);
             var statements = existing == null
                 ? new[] { "CREATE TABLE [" + table + "] (" + string.Join(", ", columns.Select((c, i) => "[" + c.Key + "] " + GetSqlTypeName(c.Value) + (i == 0 ? " PRIMARY KEY" : ""))) + ")" }

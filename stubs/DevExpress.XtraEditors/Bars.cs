@@ -9,11 +9,11 @@ using System.Windows.Forms;
 
 namespace DevExpress.XtraBars
 {
-    public enum BarDockStyle { None, Left, Top, Right, Bottom, Standalone }
+    public enum BarDockStyle { Top }
 
-    public enum BarItemPaintStyle { Standard, Caption, CaptionInMenu, CaptionGlyph }
+    public enum BarItemPaintStyle { CaptionGlyph }
 
-    public enum BarLinkUserDefines { None, PaintStyle }
+    public enum BarLinkUserDefines { PaintStyle }
 
     public class ItemClickEventArgs : EventArgs
     {

@@ -13,24 +13,18 @@ namespace DevExpress.Utils
 {
     public enum DefaultBoolean
     {
-        True,
-        False,
-        Default
+        True
     }
 }
 
 namespace DevExpress.LookAndFeel
 {
-    /// <summary>A named colour palette of a skin; no skins are drawn here, the name is kept.</summary>
+    /// <summary>A colour palette of a skin; no skins are drawn here.</summary>
     public class SkinSvgPalette
     {
-        SkinSvgPalette(string name) { Name = name; }
-
-        public string Name { get; }
-
         public static class Bezier
         {
-            public static SkinSvgPalette OfficeColorful { get; } = new SkinSvgPalette("Bezier, Office Colorful");
+            public static SkinSvgPalette OfficeColorful { get; } = new SkinSvgPalette();
         }
     }
 
@@ -38,9 +32,7 @@ namespace DevExpress.LookAndFeel
     {
         public static UserLookAndFeel Default { get; } = new UserLookAndFeel();
 
-        public SkinSvgPalette Palette { get; private set; }
-
-        public void SetSkinStyle(SkinSvgPalette palette) => Palette = palette;
+        public void SetSkinStyle(SkinSvgPalette palette) { }
     }
 }
 

@@ -103,9 +103,6 @@ namespace Sdl.TranslationStudioAutomation.IntegrationApi
         /// <summary>The projects picked in the list; the host window and tests set them.</summary>
         public IEnumerable<FileBasedProject> SelectedProjects { get; set; } = new FileBasedProject[0];
 
-        /// <summary>The project opened last.</summary>
-        public FileBasedProject CurrentProject { get; private set; }
-
         public IEnumerable<FileBasedProject> GetAllProjects()
         {
             if (projects == null) RefreshProjects();
@@ -120,7 +117,8 @@ namespace Sdl.TranslationStudioAutomation.IntegrationApi
             ProjectsChanged?.Invoke(this, EventArgs.Empty);
         }
 
-        public void Open(FileBasedProject project) => CurrentProject = project;
+        /// <summary>Studio shows the project; the stand-in's list has nothing more to show.</summary>
+        public void Open(FileBasedProject project) { }
     }
 
     /// <summary>A document open in the editor: here, a project as a whole.</summary>
@@ -135,12 +133,6 @@ namespace Sdl.TranslationStudioAutomation.IntegrationApi
     {
         public Document ActiveDocument { get; private set; }
 
-        public event EventHandler ActiveDocumentChanged;
-
-        public void Open(FileBasedProject project)
-        {
-            ActiveDocument = new Document(project);
-            ActiveDocumentChanged?.Invoke(this, EventArgs.Empty);
-        }
+        public void Open(FileBasedProject project) => ActiveDocument = new Document(project);
     }
 }

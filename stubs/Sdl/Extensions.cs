@@ -69,9 +69,9 @@ namespace Sdl.Desktop.IntegrationApi
 
 namespace Sdl.Desktop.IntegrationApi.Extensions
 {
-    public enum DisplayType { Default, Normal, Large }
+    public enum DisplayType { Default, Large }
 
-    public enum DockType { Top, Bottom, Left, Right }
+    public enum DockType { Bottom }
 
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class ApplicationInitializerAttribute : Attribute { }
@@ -111,11 +111,9 @@ namespace Sdl.Desktop.IntegrationApi.Extensions
         public ActionAttribute(string id, Type contextByType = null)
         {
             Id = id;
-            ContextByType = contextByType;
         }
 
         public string Id { get; }
-        public Type ContextByType { get; }
         public string Name { get; set; }
         public string Icon { get; set; }
         public string Description { get; set; }
@@ -129,15 +127,11 @@ namespace Sdl.Desktop.IntegrationApi.Extensions
         {
             LocationByType = locationByType;
             ZIndex = zIndex;
-            DisplayType = displayType;
-            Name = name;
-            IsSeparator = isSeparator;
         }
 
         public Type LocationByType { get; }
         public int ZIndex { get; set; }
         public DisplayType DisplayType { get; set; }
-        public string Name { get; set; }
         public bool IsSeparator { get; set; }
     }
 
@@ -145,14 +139,8 @@ namespace Sdl.Desktop.IntegrationApi.Extensions
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class RibbonGroupAttribute : Attribute
     {
-        public RibbonGroupAttribute(string id, Type contextByType = null)
-        {
-            Id = id;
-            ContextByType = contextByType;
-        }
+        public RibbonGroupAttribute(string id, Type contextByType = null) { }
 
-        public string Id { get; }
-        public Type ContextByType { get; }
         public string Name { get; set; }
     }
 }
@@ -217,11 +205,9 @@ namespace Sdl.Desktop.IntegrationApi.Notifications.Events
         public ShowStudioNotificationsViewEvent(bool show, bool setFocus)
         {
             Show = show;
-            SetFocus = setFocus;
         }
 
         public bool Show { get; }
-        public bool SetFocus { get; }
     }
 }
 

@@ -29,7 +29,6 @@ namespace Sdl.ProjectAutomation.Core
         public Guid Id { get; set; }
         public string LocalFilePath { get; set; }
         public FileRole Role { get; set; }
-        public Language Language { get; set; }
     }
 
     public static class ProjectFileExtensions
@@ -206,7 +205,7 @@ namespace Sdl.ProjectAutomation.FileBased
 
         public ProjectFile[] AddFiles(string[] filePaths)
         {
-            var files = filePaths.Select(x => new ProjectFile { Id = Guid.NewGuid(), LocalFilePath = x, Role = FileRole.Translatable, Language = info.SourceLanguage }).ToArray();
+            var files = filePaths.Select(x => new ProjectFile { Id = Guid.NewGuid(), LocalFilePath = x, Role = FileRole.Translatable }).ToArray();
             foreach (var file in files)
                 project.Add(new XElement("File", new XAttribute("Id", file.Id), new XAttribute("Path", file.LocalFilePath), new XAttribute("Role", file.Role)));
             return files;
@@ -221,16 +220,15 @@ namespace Sdl.ProjectAutomation.FileBased
                 file.SetAttributeValue("Role", role);
         }
 
-        public ProjectFile[] GetSourceLanguageFiles() => Files(info.SourceLanguage);
+        public ProjectFile[] GetSourceLanguageFiles() => Files();
 
-        public ProjectFile[] GetTargetLanguageFiles(Language language) => Files(language);
+        public ProjectFile[] GetTargetLanguageFiles(Language language) => Files();
 
-        ProjectFile[] Files(Language language) => project.Elements("File").Select(x => new ProjectFile
+        ProjectFile[] Files() => project.Elements("File").Select(x => new ProjectFile
         {
             Id = (Guid)x.Attribute("Id"),
             LocalFilePath = (string)x.Attribute("Path"),
-            Role = (FileRole)Enum.Parse(typeof(FileRole), (string)x.Attribute("Role")),
-            Language = language
+            Role = (FileRole)Enum.Parse(typeof(FileRole), (string)x.Attribute("Role"))
         }).ToArray();
 
         /// <summary>Nothing is converted or analysed here; the task is recorded in the project.</summary>

@@ -10,7 +10,6 @@ namespace System.Data.SqlServerCe
     /// <summary>How a commit reaches the file; SQLite always writes through, so both modes act alike.</summary>
     public enum CommitMode
     {
-        Deferred,
         Immediate
     }
 

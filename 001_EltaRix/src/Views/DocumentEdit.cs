@@ -56,9 +56,8 @@ namespace EltaRix.Views
         readonly ImportOptions importOptions = new ImportOptions();
         readonly Button importButton;
 
-        protected DocumentEdit(string title, string listPage, EntityType kind) : base(title, listPage,
-            new[] { "Number", "Date", "Status", "Customer", "Currency", "FuzzyTypeSet", "Tax1", "Tax2", "Tax3", "TemplateName", "Notes" },
-            new Dictionary<string, Func<Session, IEnumerable<string>>> { ["TemplateName"] = s => TemplateList.Names(s, kind) })
+        protected DocumentEdit(string title, string listPage) : base(title, listPage,
+            new[] { "Number", "Date", "Status", "Customer", "Currency", "FuzzyTypeSet", "Tax1", "Tax2", "Tax3" })
         {
             AddContent(import);
             AddLines(typeof(TLine), new[] { "Description", "WorkType", "LanguagePair", "FuzzyType", "Unit", "Quantity", "Rate", "Amount" }, NewLine);
@@ -114,7 +113,7 @@ namespace EltaRix.Views
             return doc;
         }
 
-        /// <summary>The customer's currency, taxes, scheme and template; the user's where the customer has none.</summary>
+        /// <summary>The customer's currency, taxes and scheme; the user's where the customer has none.</summary>
         void ApplyDefaults(TDoc doc)
         {
             var user = Uow.Query<User>().FirstOrDefault();
@@ -123,7 +122,6 @@ namespace EltaRix.Views
             typeof(TDoc).GetProperty("Tax1").SetValue(doc, customer?.DefaultTax1 ?? user?.DefaultTax1);
             typeof(TDoc).GetProperty("Tax2").SetValue(doc, customer?.DefaultTax2 ?? user?.DefaultTax2);
             doc.FuzzyTypeSet = customer?.DefaultFuzzyTypeSet ?? user?.DefaultFuzzyTypeSet;
-            doc.TemplateName = DefaultTemplate(customer, user);
         }
 
         object NewLine() => Activator.CreateInstance(typeof(TLine), Uow);
@@ -213,12 +211,12 @@ namespace EltaRix.Views
         }
 
         /// <summary>
-        /// Prints with the document's template, else the customer's or the user's default, loaded
-        /// through the registered ReportStorage and given this document alone as its data.
+        /// Prints with the customer's or the user's default template, loaded through the registered
+        /// ReportStorage and given this document alone as its data.
         /// </summary>
         void Print()
         {
-            string name = string.IsNullOrWhiteSpace(Record.TemplateName) ? DefaultTemplate(Record.Customer, Uow.Query<User>().FirstOrDefault()) : Record.TemplateName;
+            string name = DefaultTemplate(Record.Customer, Uow.Query<User>().FirstOrDefault());
             byte[] layout = string.IsNullOrWhiteSpace(name) ? new byte[0] : ReportStorageExtension.Registered.GetData(name);
             if (layout.Length == 0)
             {

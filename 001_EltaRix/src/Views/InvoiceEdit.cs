@@ -10,7 +10,7 @@ namespace EltaRix.Views
 {
     public class InvoiceEdit : DocumentEdit<Invoice, InvoiceDetail>
     {
-        public InvoiceEdit() : base("Invoice", "InvoiceList", EntityType.Invoice) { }
+        public InvoiceEdit() : base("Invoice", "InvoiceList") { }
 
         protected override IList LinesOf(Invoice record) => record.InvoiceDetailCollection;
 

@@ -9,7 +9,7 @@ namespace EltaRix.Views
 {
     public class QuoteEdit : DocumentEdit<Quote, QuoteItem>
     {
-        public QuoteEdit() : base("Quote", "QuoteList", EntityType.Quote) { }
+        public QuoteEdit() : base("Quote", "QuoteList") { }
 
         protected override IList LinesOf(Quote record) => record.QuoteItemCollection;
 

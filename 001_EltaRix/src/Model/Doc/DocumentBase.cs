@@ -18,8 +18,6 @@ namespace EltaRix.Model.Doc
         Customer fCustomer;
         Currency fCurrency;
         FuzzyTypeKit fFuzzyTypeSet;
-        string fNotes;
-        string fTemplateName;
         int fCounter;
 
         public DocumentBase(Session session) : base(session) { }
@@ -56,24 +54,6 @@ namespace EltaRix.Model.Doc
         {
             get { return fFuzzyTypeSet; }
             set { SetPropertyValue("FuzzyTypeSet", ref fFuzzyTypeSet, value); }
-        }
-
-        [Size(2000)]
-        public string Notes
-        {
-            get { return fNotes; }
-            set { SetPropertyValue("Notes", ref fNotes, value); }
-        }
-
-        /// <summary>
-        /// Name of the ReportTemplate to print with; empty leaves the choice to the customer's and
-        /// the user's defaults.
-        /// </summary>
-        [Size(300), DevExpress.Xpo.DisplayName("Template")]
-        public string TemplateName
-        {
-            get { return fTemplateName; }
-            set { SetPropertyValue("TemplateName", ref fTemplateName, value); }
         }
 
         /// <summary>
