@@ -30,7 +30,7 @@ namespace Tests
                 var lines = Lines(uow, 0, 0, 0, null, Project("Counts"));
 
                 var byType = lines.ToDictionary(x => x.FuzzyType.Name, x => x.Quantity);
-                Assert.Equal(new Dictionary<string, decimal> { ["No match/AT"] = 100, ["100%"] = 30, ["Context Match"] = 20, ["Perfect Match"] = 10,
+                Assert.Equal(new Dictionary<string, decimal> { ["No match"] = 100, ["100%"] = 30, ["Context Match"] = 20, ["Perfect Match"] = 10,
                     ["Repetitions"] = 20, ["50% - 74%"] = 8, ["75% - 84%"] = 12, ["95% - 99%"] = 40 }, byType);
                 Assert.All(lines, x => Assert.Equal("Counts / PO-7", x.Description));
                 Assert.All(lines, x => Assert.Equal("Words", x.Unit.Name));
@@ -49,7 +49,7 @@ namespace Tests
                 File.WriteAllText(Path.Combine(Path.GetDirectoryName(project.FilePath), "Reports", "Analyze Files en-US_de-DE 2.xml"),
                     StudioProjects.Report.Replace("new words='100'", "new words='1'"));
 
-                Assert.Equal(100, Lines(uow, 0, 0, 0, null, project).Single(x => x.FuzzyType.Name == "No match/AT").Quantity);
+                Assert.Equal(100, Lines(uow, 0, 0, 0, null, project).Single(x => x.FuzzyType.Name == "No match").Quantity);
             }
         }
 
@@ -73,16 +73,16 @@ namespace Tests
             {
                 var project = Project("Characters");
                 var characters = Lines(uow, 0, 0, 1, null, project);
-                Assert.Equal(500, characters.Single(x => x.FuzzyType.Name == "No match/AT").Quantity);
+                Assert.Equal(500, characters.Single(x => x.FuzzyType.Name == "No match").Quantity);
                 Assert.All(characters, x => Assert.Equal("Characters", x.Unit.Name));
 
                 var both = Lines(uow, 0, 0, 2, null, project);
-                Assert.Equal(600, both.Single(x => x.FuzzyType.Name == "No match/AT").Quantity);
+                Assert.Equal(600, both.Single(x => x.FuzzyType.Name == "No match").Quantity);
 
                 var flatRate = uow.Query<Unit>().First(x => x.Name == "Flat rate");
                 var converted = HelpersAnalysisCalculations.PrepareAnalysisCalculations(uow, null, null, new List<TradosProjectDomain> { project }, 0, 0, 1, null, flatRate.Id, 250);
                 // 500 characters make 2 pages of 250; 200 characters of 95% - 99% make none.
-                Assert.Equal(2, converted.Single(x => x.FuzzyType.Name == "No match/AT").Quantity);
+                Assert.Equal(2, converted.Single(x => x.FuzzyType.Name == "No match").Quantity);
                 Assert.DoesNotContain(converted, x => x.FuzzyType.Name == "95% - 99%");
                 Assert.All(converted, x => Assert.Same(flatRate, x.Unit));
             }

@@ -33,7 +33,7 @@ namespace Tests
                 var kit = session.Query<FuzzyTypeKit>().Single(x => x.Name == "Default");
                 Assert.Same(kit, user.DefaultFuzzyTypeSet);
                 var factors = kit.FuzzyTypeKitDetailCollection.ToDictionary(x => x.FuzzyType.Name, x => x.Factor);
-                Assert.Equal(10, factors.Count);
+                Assert.Equal(11, factors.Count);
                 Assert.Equal(80m, factors["75% - 84%"]);
                 Assert.Equal(0m, factors["Perfect Match"]);
 

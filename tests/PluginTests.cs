@@ -114,7 +114,7 @@ namespace Tests
             Assert.Equal(8, invoice.InvoiceDetailCollection.Count);
             Assert.All(invoice.InvoiceDetailCollection, x => Assert.Equal("Notified", x.TradosProjectName));
             // The lines take the customer's rates, and their amounts follow.
-            var noMatch = invoice.InvoiceDetailCollection.Single(x => x.FuzzyType.Name == "No match/AT");
+            var noMatch = invoice.InvoiceDetailCollection.Single(x => x.FuzzyType.Name == "No match");
             Assert.Equal(0.10m, noMatch.Rate);
             Assert.Equal(10m, noMatch.Amount);
         }

@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.IO;
+using System.Windows.Forms;
 using DevExpress.Xpo;
 using DevExpress.XtraReports.UI;
 using EltaRix;
@@ -44,6 +45,13 @@ namespace Tests
                 // A subreport of the stored report is not offered that report itself.
                 var subreport = new XRSubreport { RootReport = loaded };
                 Assert.Empty(storage.GetStandardUrls(new SubreportContext { Instance = subreport }));
+
+                // Saving under a predefined template's name, which the list does not show, is refused.
+                byte[] predefined = storage.FindItem("Invoice v2").Contents;
+                string saved = null;
+                Assert.Equal("Report name", ViewHost.Answer(DialogResult.OK, () => saved = storage.SetNewData(loaded, "Invoice v2")));
+                Assert.Equal("", saved);
+                Assert.Equal(predefined, storage.FindItem("Invoice v2").Contents);
             }
         }
     }

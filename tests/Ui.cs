@@ -42,7 +42,7 @@ namespace Tests
 
         public static void Click(Control root, string text) => Find<Button>(root, b => b.Text == text).PerformClick();
 
-        /// <summary>Runs the action and answers the modal window it opens; gives that window's caption.</summary>
+        /// <summary>Runs the action and answers each modal window it opens; gives the first one's caption.</summary>
         public static string Answer(DialogResult answer, Action action)
         {
             string caption = null;
@@ -51,8 +51,7 @@ namespace Tests
             {
                 var modal = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal);
                 if (modal == null) return;
-                timer.Stop();
-                caption = modal.Text;
+                caption = caption ?? modal.Text;
                 modal.DialogResult = answer;
             };
             timer.Start();

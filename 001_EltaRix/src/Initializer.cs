@@ -183,7 +183,9 @@ namespace EltaRix
 
       try
       {
-        // Any failure to write the log is swallowed, so logging never throws to the caller.
+        // Any failure to write the log is swallowed, so logging never throws to the caller. The
+        // folder is missing when the database was found in the common application data folder.
+        Directory.CreateDirectory(Path.GetDirectoryName(file));
         File.AppendAllText(file, log);
       }
       catch (Exception)

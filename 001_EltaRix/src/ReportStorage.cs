@@ -70,7 +70,7 @@ namespace EltaRix
       {
         // The layout is loaded and saved back so its XPObjectSource points at the current database
         // path. If loading fails, the stored bytes are returned unchanged.
-        XtraReport tempRep = new XtraReport();
+        using XtraReport tempRep = new XtraReport();
         using (MemoryStream stream = new MemoryStream(item.Contents))
         {
           stream.Position = 0;
@@ -141,7 +141,7 @@ namespace EltaRix
     // Method used to create a brand new report (not currently available in EvvaVo however)
     public override string GetNewUrl()
     {
-      StorageEditorForm dlg = CreateForm();
+      using StorageEditorForm dlg = CreateForm();
       dlg.textBox1.Enabled = false;
       if (dlg.ShowDialog() == DialogResult.OK)
         return dlg.textBox1.Text;
@@ -161,14 +161,15 @@ namespace EltaRix
     // Used for updating report layout
     public override string SetNewData(XtraReport report, string defaultUrl)
     {
-      StorageEditorForm dlg = CreateForm();
+      using StorageEditorForm dlg = CreateForm();
       dlg.textBox1.Text = defaultUrl;
       dlg.listBox1.Enabled = false;
       if (dlg.ShowDialog() == DialogResult.OK)
       {
         string url = dlg.textBox1.Text;
-        // The name must be non-empty and not already among the listed user templates.
-        if (!string.IsNullOrEmpty(url) && !dlg.listBox1.Items.Contains(url))
+        // The name must be non-empty and not already stored: neither among the listed user
+        // templates nor a predefined template's name, which the list does not show.
+        if (!string.IsNullOrEmpty(url) && !dlg.listBox1.Items.Contains(url) && FindItem(url) == null)
         {
           TypeDescriptor.GetProperties(typeof(XtraReport))["DisplayName"].SetValue(report, url);
           SetData(report, url);

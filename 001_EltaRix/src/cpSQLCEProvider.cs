@@ -105,7 +105,8 @@ namespace EltaRix
         if (IsConnectionBroken(e))
         {
           DoReconnect();
-          sqlCeTransaction = (SqlCeTransaction)ConnectionBeginTransaction(il);
+          if (System.Transactions.Transaction.Current == null)
+            sqlCeTransaction = (SqlCeTransaction)ConnectionBeginTransaction(il);
           CreateCommandPool();
         }
         else
@@ -158,9 +159,10 @@ namespace EltaRix
     public static string GetConnectionString(string database, string password)
     {
       // For "C:\d\a.sdf" this gives "XpoProvider=cpSQLCEProvider;data
-      // source=C:\d\a.sdf;Mode=Exclusive;AutoShrink Threshold=100". Exclusive mode lets only one
-      // process open the file.
-      return string.Format(CultureInfo.InvariantCulture, "{1}={2};data source={0};Mode=Exclusive;AutoShrink Threshold={3}", (object)database, "XpoProvider", (object)XpoProviderTypeString, "100");
+      // source=C:\d\a.sdf;Mode=Exclusive;AutoShrink Threshold=100", and ";password=..." when a
+      // password is given. Exclusive mode lets only one process open the file.
+      return string.Format(CultureInfo.InvariantCulture, "{1}={2};data source={0};Mode=Exclusive;AutoShrink Threshold={3}", (object)database, "XpoProvider", (object)XpoProviderTypeString, "100")
+        + (string.IsNullOrEmpty(password) ? string.Empty : ";password=" + password);
     }
 
     public static string GetConnectionString(string database)

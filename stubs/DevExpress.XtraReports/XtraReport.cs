@@ -9,7 +9,7 @@ using DevExpress.Xpo;
 
 namespace DevExpress.XtraReports.UI
 {
-    public class XtraReport
+    public class XtraReport : IDisposable
     {
         public string DisplayName { get; set; }
         public object DataSource { get; set; }
@@ -40,6 +40,9 @@ namespace DevExpress.XtraReports.UI
                 ConnectionString = (string)source.Attribute("ConnectionString")
             };
         }
+
+        /// <summary>The stand-in holds nothing to release.</summary>
+        public void Dispose() { }
     }
 
     /// <summary>A report placed inside another one, RootReport.</summary>

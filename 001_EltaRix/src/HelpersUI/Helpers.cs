@@ -53,7 +53,7 @@ namespace EltaRix.HelpersUI
         /// </summary>
         public static void ClearUserData()
         {
-            var session = new Session();
+            using var session = new Session();
             var user = new XPQuery<User>(session).ToList().FirstOrDefault();
             if (user != null)
             {
@@ -62,6 +62,7 @@ namespace EltaRix.HelpersUI
                 user.DefaultTax1 = null;
                 user.DefaultTax2 = null;
                 user.DefaultServiceType = null;
+                user.Save();
             }
             session.CommitTransaction();
             try
@@ -165,9 +166,13 @@ namespace EltaRix.HelpersUI
                     fuzzyType.Save();
                 }
 
-                // The first "No match" type is looked up or created but gets no kit entry, because
-                // fuzzyType is overwritten before a detail is added. Only "No match/AT" gets
-                // factor 100.
+                var fuzzyKit = new FuzzyTypeKitDetail(session);
+                fuzzyKit.Id = Guid.NewGuid();
+                fuzzyKit.FuzzyType = fuzzyType;
+                fuzzyKit.Factor = 100;
+                fuzzyKit.Save();
+                defaultFuzzyKit.FuzzyTypeKitDetailCollection.Add(fuzzyKit);
+
                 fuzzyType = fuzzy.FirstOrDefault(x => x.Name == "No match/AT");
                 if (fuzzyType == null)
                 {
@@ -180,7 +185,7 @@ namespace EltaRix.HelpersUI
                     fuzzyType.Save();
                 }
 
-                var fuzzyKit = new FuzzyTypeKitDetail(session);
+                fuzzyKit = new FuzzyTypeKitDetail(session);
                 fuzzyKit.Id = Guid.NewGuid();
                 fuzzyKit.FuzzyType = fuzzyType;
                 // Factors are percentages of the full rate. Example: 80 means a 75%-84% match

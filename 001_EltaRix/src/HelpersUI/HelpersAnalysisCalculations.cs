@@ -222,8 +222,9 @@ namespace EltaRix.HelpersUI
 
                                 // Weighted mode gives one line per analysis file with no match
                                 // category. Each category is weighted and rounded first, and the
-                                // sum is then divided by the multiplier and truncated.
-                                FillCountData(unitOfWork, items, projectInfo, fuzzyScheme, (int)((decimal)countValue / multiplier), null, projectInfo.SourceLanguage, analysisFile.TargetLanguage, project.PONumber, 0, 0, convertIntoUnit ?? charsUnitId);
+                                // sum is then divided by the multiplier and truncated. Words keep the
+                                // user's unit unless converted, as in counts mode.
+                                FillCountData(unitOfWork, items, projectInfo, fuzzyScheme, (int)((decimal)countValue / multiplier), null, projectInfo.SourceLanguage, analysisFile.TargetLanguage, project.PONumber, 0, 0, sourceUnitMode == 0 ? convertIntoUnit : convertIntoUnit ?? charsUnitId);
 
                             }
                         }
