@@ -117,6 +117,16 @@ namespace Tests
             var noMatch = invoice.InvoiceDetailCollection.Single(x => x.FuzzyType.Name == "No match");
             Assert.Equal(0.10m, noMatch.Rate);
             Assert.Equal(10m, noMatch.Amount);
+
+            // A notification whose project is gone from the database opens nothing.
+            using (var uow = new UnitOfWork())
+            {
+                uow.Delete(uow.Query<TradosProjectDb>().Single(x => x.FilePath == file));
+                uow.CommitChanges();
+            }
+            notification.Action.Execute(null);
+            notification.LinkAction.Execute(null);
+            Assert.Same(editor, Shown<InvoiceEdit>());
         }
 
         [Fact]

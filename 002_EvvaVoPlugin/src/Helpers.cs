@@ -570,8 +570,8 @@ namespace EvvaVo_Plug_in
                     }
                 }
 
-                DevExpress.XtraEditors.XtraMessageBox.Show(String.Format("Finished to create job(s) with the following results ({0} success and {1} fail):", countSuccess, countFail) + Environment.NewLine + sb.ToString(), "Operation results" + Environment.NewLine + Environment.NewLine + 
-                    "Please switch to EvvaVo window to finish job creation process.",
+                DevExpress.XtraEditors.XtraMessageBox.Show(String.Format("Finished to create job(s) with the following results ({0} success and {1} fail):", countSuccess, countFail) + Environment.NewLine + sb.ToString() + Environment.NewLine + Environment.NewLine + 
+                    "Please switch to EvvaVo window to finish job creation process.", "Operation results",
                     MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
         }
@@ -611,12 +611,13 @@ namespace EvvaVo_Plug_in
                     try
                     {
                         // The job-creation flow is run as a separate action, and the invoice is
-                        // not created on this path. Any exception from the action is swallowed.
+                        // not created on this path. An exception from the action is shown.
                         SdlTradosStudio.Application.ExecuteAction<CreateJobAction>();
                     }
-                    catch
+                    catch (Exception ex)
                     {
-                        // ignored
+                        DevExpress.XtraEditors.XtraMessageBox.Show("There was an error during job creation:" + Environment.NewLine + Environment.NewLine +
+                            ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                     }
                     
                     return;
@@ -625,12 +626,16 @@ namespace EvvaVo_Plug_in
                 else if (dialogResultQuestion == DialogResult.No)
                 {
                     var frm = new JobList();
-                    // If the job list dialog is cancelled, no link is made, yet the invoice is
-                    // still requested below.
+                    // If the job list dialog is cancelled, no link is made and no invoice is
+                    // requested.
                     DialogResult dr = frm.ShowDialog();
                     if (dr == DialogResult.OK)
                     {
                         manager.LinkProjectWithJob(frm.SelectedId, projectId, filePath);
+                    }
+                    else
+                    {
+                        return;
                     }
                 }
                 else

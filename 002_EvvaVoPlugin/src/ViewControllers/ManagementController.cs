@@ -114,10 +114,11 @@ namespace EvvaVo_Plug_in.ViewControllers
                 var showNotificationEvent = new ShowStudioNotificationsViewEvent(true, true);
                 _eventAggregator.Publish(showNotificationEvent);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                // Any failure only tries to close a wait form that may be open; a second failure
-                // there is ignored as well.
+                // Any failure is logged, then only tries to close a wait form that may be open; a
+                // second failure there is ignored.
+                Initializer.LogException(ex);
                 try
                 {
                     SplashScreenManager.CloseDefaultWaitForm();
@@ -153,9 +154,9 @@ namespace EvvaVo_Plug_in.ViewControllers
 
             using (Session session = new Session())
             {
-                // Assumes the project still exists in the database; a deleted project leaves
-                // projectDb null.
+                // A project deleted from the database since the notification opens nothing.
                 TradosProjectDb projectDb = session.GetObjectByKey<TradosProjectDb>(idProject);
+                if (projectDb == null) return;
 
                 var tradosProject = new TradosProjectDomain()
                 {
@@ -245,6 +246,7 @@ namespace EvvaVo_Plug_in.ViewControllers
             using (Session session = new Session())
             {
                 TradosProjectDb projectDb = session.GetObjectByKey<TradosProjectDb>(idProject);
+                if (projectDb == null) return;
 
                 var tradosProject = new TradosProjectDomain()
                 {

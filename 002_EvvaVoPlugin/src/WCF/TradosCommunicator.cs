@@ -152,14 +152,14 @@ namespace EvvaVo_Plug_in.WCF
                         var cfg = project.GetTermbaseConfiguration();
                         var langIdxs = new Dictionary<string, string>();
                         var tbs = tb.Split(new[] { ',' });
-                        var idxs = tbLangs.Split(new[] { ',' });
+                        var idxs = (tbLangs ?? string.Empty).Split(new[] { ',' });
                         foreach (var t in tbs)
                         {
                             cfg.Termbases.Add(new LocalTermbase(t));
                         }
 
                         int i = 0;
-                        while (i < idxs.Length)
+                        while (i + 1 < idxs.Length)
                         {
                             if (langIdxs.ContainsKey(idxs[i]))
                             {
@@ -313,7 +313,7 @@ namespace EvvaVo_Plug_in.WCF
         {
             if (!System.IO.File.Exists(projectPath)) return new KeyValuePair<bool, string>(false, "Project file does not exist.");
             var proj = new FileBasedProject(projectPath);
-            var progress = new ProgressScreen();
+            using var progress = new ProgressScreen();
             progress.label1.Text = "Publishing the project...";
             progress.Show();
             var result = proj.PublishProject(new Uri(uri), false, user, password, organisation,
@@ -337,24 +337,25 @@ namespace EvvaVo_Plug_in.WCF
         {
             var mtApp = new Sdl.MultiTerm.TMO.Interop.Application();
             var termbaseRepo = mtApp.LocalRepository;
+            string error = "Unknown error";
             try
             {
                 termbaseRepo.Connect(string.Empty, string.Empty);
                 termbaseRepo.Termbases.Add(termbasePath, System.IO.Path.GetFileName(termbasePath), System.IO.Path.GetFileName(termbasePath));
                 var languages = new List<string>();
-                foreach (Sdl.MultiTerm.TMO.Interop.Termbase tb in termbaseRepo.Termbases)
+                // An added termbase is named by its path in the repository.
+                Sdl.MultiTerm.TMO.Interop.Termbase tb = termbaseRepo.Termbases[termbasePath];
+                var def = tb.Definition;
+                var idxs = def.Indexes;
+                foreach (Sdl.MultiTerm.TMO.Interop.Index index in idxs)
                 {
-                    var def = tb.Definition;
-                    var idxs = def.Indexes;
-                    foreach (Sdl.MultiTerm.TMO.Interop.Index index in idxs)
-                    {
-                        languages.Add(index.Label);
-                    }
+                    languages.Add(index.Label);
                 }
                 return new KeyValuePair<bool, string[]>(true, languages.ToArray());
             }
-            catch { }
-            return new KeyValuePair<bool, string[]>(false, new[] { "Unknown error" });
+            catch (Exception e) { error = e.Message; }
+            finally { termbaseRepo.Disconnect(); }
+            return new KeyValuePair<bool, string[]>(false, new[] { error });
         }
         #endregion
     }
