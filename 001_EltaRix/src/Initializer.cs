@@ -59,7 +59,7 @@ namespace EltaRix
       // A parameterless Session binds to XpoDefault.DataLayer, so it must come after that is
       // assigned.
       var session = new Session();
-      List<User> users = Enumerable.ToList(session.Query<User>());
+      List<User> users = session.Query<User>().ToList();
 
       // No users created, ask for information about user
       if (users.Count == 0)
@@ -68,7 +68,7 @@ namespace EltaRix
       }
 
       // Ensure that reports are set up to the correct version
-      var user = Queryable.FirstOrDefault(session.Query<User>());
+      var user = session.Query<User>().FirstOrDefault();
       // If there is still no user after the creation step, no templates are seeded and no defaults
       // are set.
       if (user != null)
@@ -78,9 +78,7 @@ namespace EltaRix
     }
 
     // Stores the predefined report templates and the user's default templates
-#pragma warning disable CS0618 // Type or member is obsolete
     private static void UpdateDatabase(Session session, User user)
-#pragma warning restore CS0618 // Type or member is obsolete
     {
       // ====== OLD: ======
       var predefinedQuery = session.Query<ReportTemplate>().Where(x => x.Predefined == true);

@@ -161,7 +161,7 @@ namespace EltaRix
       // For "C:\d\a.sdf" this gives "XpoProvider=cpSQLCEProvider;data
       // source=C:\d\a.sdf;Mode=Exclusive;AutoShrink Threshold=100", and ";password=..." when a
       // password is given. Exclusive mode lets only one process open the file.
-      return string.Format(CultureInfo.InvariantCulture, "{1}={2};data source={0};Mode=Exclusive;AutoShrink Threshold={3}", (object)database, "XpoProvider", (object)XpoProviderTypeString, "100")
+      return string.Format(CultureInfo.InvariantCulture, "{1}={2};data source={0};Mode=Exclusive;AutoShrink Threshold={3}", database, "XpoProvider", XpoProviderTypeString, "100")
         + (string.IsNullOrEmpty(password) ? string.Empty : ";password=" + password);
     }
 
