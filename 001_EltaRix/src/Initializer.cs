@@ -112,7 +112,7 @@ namespace EltaRix
         invoice_v2.Name = "Invoice v2";
       }
 
-      var invoiceReport_v2 = new EltaRix.Reports.Invoice_v8();
+      var invoiceReport_v2 = new EltaRix.Reports.Invoice_v2();
       using (var stream = new MemoryStream())
       {
         invoiceReport_v2.SaveLayout(stream);

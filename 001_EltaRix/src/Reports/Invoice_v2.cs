@@ -6,9 +6,9 @@ namespace EltaRix.Reports
     /// <summary>
     /// The newer predefined invoice layout, stored by Initializer as "Invoice v2".
     /// </summary>
-    public class Invoice_v8 : XtraReport
+    public class Invoice_v2 : XtraReport
     {
-        public Invoice_v8()
+        public Invoice_v2()
         {
             DisplayName = "Invoice v2";
             DataSource = new XPObjectSource { EntityType = typeof(Model.Doc.Invoice), ConnectionString = Initializer.ConnectionStringReports };
