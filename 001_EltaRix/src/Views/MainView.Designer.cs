@@ -281,7 +281,7 @@ namespace EltaRix.Views
             // 
             this.barButtonUnits.Caption = "Units";
             this.barButtonUnits.Id = 4;
-            this.barButtonUnits.ImageOptions.Image = Res1.Unt;
+            this.barButtonUnits.ImageOptions.Image = Res1.Unit;
             this.barButtonUnits.Name = "barButtonUnits";
             this.barButtonUnits.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.barButtonUnits_ItemClick);
             // 

@@ -24,7 +24,7 @@ namespace EltaRix.Views
         internal static Bitmap Service => (Bitmap)ResourceManager.GetObject("Service");
         internal static Bitmap Settings => (Bitmap)ResourceManager.GetObject("Settings");
         internal static Bitmap Tax => (Bitmap)ResourceManager.GetObject("Tax");
-        internal static Bitmap Unt => (Bitmap)ResourceManager.GetObject("Unt");
+        internal static Bitmap Unit => (Bitmap)ResourceManager.GetObject("Unit");
         internal static Bitmap chart => (Bitmap)ResourceManager.GetObject("chart");
     }
 }
