@@ -110,8 +110,8 @@ namespace EltaRix.HelpersUI
 
                 Currency currency;
                 var currencyXp = new XPQuery<Currency>(session);
-                var usd = currencyXp.FirstOrDefault(x => x.Name == "USD");
-                if (usd == null)
+                var existingCurrency = currencyXp.FirstOrDefault(x => x.Name == "USD");
+                if (existingCurrency == null)
                 {
                     currency = new Currency(session);
                     currency.Id = Guid.NewGuid();
@@ -123,8 +123,8 @@ namespace EltaRix.HelpersUI
                     currency.Save();
                 }
 
-                usd = currencyXp.FirstOrDefault(x => x.Name == "EUR");
-                if (usd == null)
+                existingCurrency = currencyXp.FirstOrDefault(x => x.Name == "EUR");
+                if (existingCurrency == null)
                 {
                     currency = new Currency(session);
                     currency.Id = Guid.NewGuid();
@@ -133,8 +133,8 @@ namespace EltaRix.HelpersUI
                     currency.Save();
                 }
 
-                usd = currencyXp.FirstOrDefault(x => x.Name == "GBP");
-                if (usd == null)
+                existingCurrency = currencyXp.FirstOrDefault(x => x.Name == "GBP");
+                if (existingCurrency == null)
                 {
                     currency = new Currency(session);
                     currency.Id = Guid.NewGuid();
@@ -493,7 +493,7 @@ namespace EltaRix.HelpersUI
 
             // Starts at 100 percent, meaning no discount, if no match type is given or the kit has
             // no entry for it.
-            var fuzzyFactor = decimal.Parse("100");
+            var fuzzyFactor = 100m;
             // Kit fallback order: explicit set, customer default, user default, kit named
             // "Default", then any kit. GetDefaultFuzzyKit uses the same order minus the explicit
             // set.
@@ -526,31 +526,30 @@ namespace EltaRix.HelpersUI
 
                 if (crates.Count > 0)
                 {
-                    var tmp = new Dictionary<CustomerDefaultRate, int>();
-                    foreach (var tmpRate in crates)
+                    var scores = new Dictionary<CustomerDefaultRate, int>();
+                    foreach (var candidate in crates)
                     {
-                        var ctr = 0;
+                        var score = 0;
                         // Weights: currency 3, work type 2, match type, unit and language pair 1
                         // each, so a perfect match scores 8.
-                        if (tmpRate.Currency == currency)
-                            ctr = ctr + 3;
-                        if (tmpRate.FuzzyType == fuzzyType)
-                            ctr = ctr + 1;
-                        if (tmpRate.WorkType == workType)
-                            ctr = ctr + 2;
-                        if (tmpRate.Unit == unit)
-                            ctr = ctr + 1;
-                        if (tmpRate.LanguageCombination == languageCombination)
-                            ctr = ctr + 1;
+                        if (candidate.Currency == currency)
+                            score = score + 3;
+                        if (candidate.FuzzyType == fuzzyType)
+                            score = score + 1;
+                        if (candidate.WorkType == workType)
+                            score = score + 2;
+                        if (candidate.Unit == unit)
+                            score = score + 1;
+                        if (candidate.LanguageCombination == languageCombination)
+                            score = score + 1;
                         
-                        tmp.Add(tmpRate, ctr);
+                        scores.Add(candidate, score);
                     }
 
                     // Highest score wins; on equal scores the order of the query results decides.
-                    // Example: a rate with matching currency (3) beats one matching work type,
-                    // unit and language pair (2+1+1=4)? No: 4 wins over 3, so currency alone does
-                    // not override three other matches.
-                    var rate = tmp.OrderByDescending(x => x.Value).First().Key;
+                    // Example: a rate matching work type, unit and language pair (2+1+1=4) beats
+                    // one matching only the currency (3).
+                    var rate = scores.OrderByDescending(x => x.Value).First().Key;
                     // A rate stored for this exact match type is taken as already discounted, so
                     // the kit factor is reset to 100 and the rate passes through unchanged.
                     if (rate.FuzzyType == fuzzyType)
@@ -567,31 +566,31 @@ namespace EltaRix.HelpersUI
             if (defRates.Count == 0)
                 return null;
 
-            var tmp2 = new Dictionary<DefaultPrice, int>();
-            foreach (var tmpRate in defRates)
+            var priceScores = new Dictionary<DefaultPrice, int>();
+            foreach (var candidate in defRates)
             {
-                var ctr = 0;
+                var score = 0;
                 // Unlike the customer branch, null fields on a default price never score here, so
                 // a price with no currency gains nothing when the requested currency is null too.
                 // The match type check still lets null equal null.
-                if (tmpRate.Currency != null && tmpRate.Currency == currency)
-                    ctr = ctr + 3;
-                if (tmpRate.FuzzyType == fuzzyType)
-                    ctr = ctr + 1;
-                if (tmpRate.WorkType != null && tmpRate.WorkType == workType)
-                    ctr = ctr + 2;
-                if (tmpRate.Unit != null && tmpRate.Unit == unit)
-                    ctr = ctr + 1;
-                if (tmpRate.LanguageCombination != null && tmpRate.LanguageCombination == languageCombination)
-                    ctr = ctr + 1;
+                if (candidate.Currency != null && candidate.Currency == currency)
+                    score = score + 3;
+                if (candidate.FuzzyType == fuzzyType)
+                    score = score + 1;
+                if (candidate.WorkType != null && candidate.WorkType == workType)
+                    score = score + 2;
+                if (candidate.Unit != null && candidate.Unit == unit)
+                    score = score + 1;
+                if (candidate.LanguageCombination != null && candidate.LanguageCombination == languageCombination)
+                    score = score + 1;
 
-                tmp2.Add(tmpRate, ctr);
+                priceScores.Add(candidate, score);
             }
-            var rate1 = tmp2.OrderByDescending(x => x.Value).First().Key;
+            var price = priceScores.OrderByDescending(x => x.Value).First().Key;
             // Same rule as for customer rates: an exact match-type price is not discounted again.
-            if (rate1.FuzzyType == fuzzyType)
+            if (price.FuzzyType == fuzzyType)
                 fuzzyFactor = 100;
-            return rate1.RateValue * fuzzyFactor / 100;
+            return price.RateValue * fuzzyFactor / 100;
 
         }
 
