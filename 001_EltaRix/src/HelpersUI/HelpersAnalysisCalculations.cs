@@ -28,7 +28,7 @@ namespace EltaRix.HelpersUI
             List<TradosProjectDomain> selectedProjects, int mode, int includeTimeTrackerMode, int sourceUnitMode = 0, Guid? charsUnitId = null, Guid? convertIntoUnit = null, decimal conversionFactor = 1)
         {
             List<CalculationItem> items = new List<CalculationItem>();
-            List<CalculationItem> items2 = new List<CalculationItem>();
+            List<CalculationItem> groupedItems = new List<CalculationItem>();
 
             ProjectsController projectsController = Sdl.Desktop.IntegrationApi.ApplicationHost<Sdl.TranslationStudioAutomation.IntegrationApi.Internal.SdlTradosStudioApplication>.Application.GetController<Sdl.TranslationStudioAutomation.IntegrationApi.ProjectsController>();
             if (projectsController == null)
@@ -78,24 +78,24 @@ namespace EltaRix.HelpersUI
                                     // The division result is cast to int, which truncates toward
                                     // zero. For example, 1005 words divided by 10 gives 100, not
                                     // 100.5.
-                                    FillCountData(unitOfWork, items, projectInfo, fuzzyScheme, (int)((decimal)analysis.New.Words / multiplier), FuzzyTypeMatch.New,
+                                    FillCountData(unitOfWork, items, projectInfo, fuzzyScheme, (int)(analysis.New.Words / multiplier), FuzzyTypeMatch.New,
                                         projectInfo.SourceLanguage, analysisFile.TargetLanguage, project.PONumber, 0, 0, convertIntoUnit);
 
-                                    FillCountData(unitOfWork, items, projectInfo, fuzzyScheme, (int)((decimal)analysis.Exact.Words / multiplier), FuzzyTypeMatch.Exact,
+                                    FillCountData(unitOfWork, items, projectInfo, fuzzyScheme, (int)(analysis.Exact.Words / multiplier), FuzzyTypeMatch.Exact,
                                         projectInfo.SourceLanguage, analysisFile.TargetLanguage, project.PONumber, 0, 0, convertIntoUnit);
 
-                                    FillCountData(unitOfWork, items, projectInfo, fuzzyScheme, (int)((decimal)analysis.InContextExact.Words / multiplier), FuzzyTypeMatch.InContext,
+                                    FillCountData(unitOfWork, items, projectInfo, fuzzyScheme, (int)(analysis.InContextExact.Words / multiplier), FuzzyTypeMatch.InContext,
                                         projectInfo.SourceLanguage, analysisFile.TargetLanguage, project.PONumber, 0, 0, convertIntoUnit);
 
-                                    FillCountData(unitOfWork, items, projectInfo, fuzzyScheme, (int)((decimal)analysis.Perfect.Words / multiplier), FuzzyTypeMatch.Perfect,
+                                    FillCountData(unitOfWork, items, projectInfo, fuzzyScheme, (int)(analysis.Perfect.Words / multiplier), FuzzyTypeMatch.Perfect,
                                         projectInfo.SourceLanguage, analysisFile.TargetLanguage, project.PONumber, 0, 0, convertIntoUnit);
 
-                                    FillCountData(unitOfWork, items, projectInfo, fuzzyScheme, (int)((decimal)analysis.Repetitions.Words / multiplier), FuzzyTypeMatch.Repetitions,
+                                    FillCountData(unitOfWork, items, projectInfo, fuzzyScheme, (int)(analysis.Repetitions.Words / multiplier), FuzzyTypeMatch.Repetitions,
                                         projectInfo.SourceLanguage, analysisFile.TargetLanguage, project.PONumber, 0, 0, convertIntoUnit);
 
                                     foreach (TradosAnalysisStatisticsFuzzy fuzzyAnalysis in analysis.Fuzzy)
                                     {
-                                        FillCountData(unitOfWork, items, projectInfo, fuzzyScheme, (int)((decimal)fuzzyAnalysis.Words / multiplier), FuzzyTypeMatch.Fuzzy,
+                                        FillCountData(unitOfWork, items, projectInfo, fuzzyScheme, (int)(fuzzyAnalysis.Words / multiplier), FuzzyTypeMatch.Fuzzy,
                                             projectInfo.SourceLanguage, analysisFile.TargetLanguage, project.PONumber, fuzzyAnalysis.Min, fuzzyAnalysis.Max, convertIntoUnit);
                                     }
                                 }
@@ -103,24 +103,24 @@ namespace EltaRix.HelpersUI
                                 {
                                     // In character mode the line takes the conversion unit if one
                                     // is given, and otherwise the character unit.
-                                    FillCountData(unitOfWork, items, projectInfo, fuzzyScheme, (int)((decimal)analysis.New.Characters / multiplier), FuzzyTypeMatch.New,
+                                    FillCountData(unitOfWork, items, projectInfo, fuzzyScheme, (int)(analysis.New.Characters / multiplier), FuzzyTypeMatch.New,
                                         projectInfo.SourceLanguage, analysisFile.TargetLanguage, project.PONumber, 0, 0, convertIntoUnit ?? charsUnitId);
 
-                                    FillCountData(unitOfWork, items, projectInfo, fuzzyScheme, (int)((decimal)analysis.Exact.Characters / multiplier), FuzzyTypeMatch.Exact,
+                                    FillCountData(unitOfWork, items, projectInfo, fuzzyScheme, (int)(analysis.Exact.Characters / multiplier), FuzzyTypeMatch.Exact,
                                         projectInfo.SourceLanguage, analysisFile.TargetLanguage, project.PONumber, 0, 0, convertIntoUnit ?? charsUnitId);
 
-                                    FillCountData(unitOfWork, items, projectInfo, fuzzyScheme, (int)((decimal)analysis.InContextExact.Characters / multiplier), FuzzyTypeMatch.InContext,
+                                    FillCountData(unitOfWork, items, projectInfo, fuzzyScheme, (int)(analysis.InContextExact.Characters / multiplier), FuzzyTypeMatch.InContext,
                                         projectInfo.SourceLanguage, analysisFile.TargetLanguage, project.PONumber, 0, 0, convertIntoUnit ?? charsUnitId);
 
-                                    FillCountData(unitOfWork, items, projectInfo, fuzzyScheme, (int)((decimal)analysis.Perfect.Characters / multiplier), FuzzyTypeMatch.Perfect,
+                                    FillCountData(unitOfWork, items, projectInfo, fuzzyScheme, (int)(analysis.Perfect.Characters / multiplier), FuzzyTypeMatch.Perfect,
                                         projectInfo.SourceLanguage, analysisFile.TargetLanguage, project.PONumber, 0, 0, convertIntoUnit ?? charsUnitId);
 
-                                    FillCountData(unitOfWork, items, projectInfo, fuzzyScheme, (int)((decimal)analysis.Repetitions.Characters / multiplier), FuzzyTypeMatch.Repetitions,
+                                    FillCountData(unitOfWork, items, projectInfo, fuzzyScheme, (int)(analysis.Repetitions.Characters / multiplier), FuzzyTypeMatch.Repetitions,
                                         projectInfo.SourceLanguage, analysisFile.TargetLanguage, project.PONumber, 0, 0, convertIntoUnit ?? charsUnitId);
 
                                     foreach (TradosAnalysisStatisticsFuzzy fuzzyAnalysis in analysis.Fuzzy)
                                     {
-                                        FillCountData(unitOfWork, items, projectInfo, fuzzyScheme, (int)((decimal)fuzzyAnalysis.Characters / multiplier), FuzzyTypeMatch.Fuzzy,
+                                        FillCountData(unitOfWork, items, projectInfo, fuzzyScheme, (int)(fuzzyAnalysis.Characters / multiplier), FuzzyTypeMatch.Fuzzy,
                                             projectInfo.SourceLanguage, analysisFile.TargetLanguage, project.PONumber, fuzzyAnalysis.Min, fuzzyAnalysis.Max, convertIntoUnit ?? charsUnitId);
                                     }
                                 }
@@ -128,24 +128,24 @@ namespace EltaRix.HelpersUI
                                 {
                                     // Mode 2 bills words and characters added together as one
                                     // count per category.
-                                    FillCountData(unitOfWork, items, projectInfo, fuzzyScheme, (int)((decimal)(analysis.New.Words + analysis.New.Characters) / multiplier), FuzzyTypeMatch.New,
+                                    FillCountData(unitOfWork, items, projectInfo, fuzzyScheme, (int)((analysis.New.Words + analysis.New.Characters) / multiplier), FuzzyTypeMatch.New,
                                         projectInfo.SourceLanguage, analysisFile.TargetLanguage, project.PONumber, 0, 0, convertIntoUnit ?? charsUnitId);
 
-                                    FillCountData(unitOfWork, items, projectInfo, fuzzyScheme, (int)((decimal)(analysis.Exact.Words + analysis.Exact.Characters) / multiplier), FuzzyTypeMatch.Exact,
+                                    FillCountData(unitOfWork, items, projectInfo, fuzzyScheme, (int)((analysis.Exact.Words + analysis.Exact.Characters) / multiplier), FuzzyTypeMatch.Exact,
                                         projectInfo.SourceLanguage, analysisFile.TargetLanguage, project.PONumber, 0, 0, convertIntoUnit ?? charsUnitId);
 
-                                    FillCountData(unitOfWork, items, projectInfo, fuzzyScheme, (int)((decimal)(analysis.InContextExact.Words + analysis.InContextExact.Characters) / multiplier), FuzzyTypeMatch.InContext,
+                                    FillCountData(unitOfWork, items, projectInfo, fuzzyScheme, (int)((analysis.InContextExact.Words + analysis.InContextExact.Characters) / multiplier), FuzzyTypeMatch.InContext,
                                         projectInfo.SourceLanguage, analysisFile.TargetLanguage, project.PONumber, 0, 0, convertIntoUnit ?? charsUnitId);
 
-                                    FillCountData(unitOfWork, items, projectInfo, fuzzyScheme, (int)((decimal)(analysis.Perfect.Words + analysis.Perfect.Characters) / multiplier), FuzzyTypeMatch.Perfect,
+                                    FillCountData(unitOfWork, items, projectInfo, fuzzyScheme, (int)((analysis.Perfect.Words + analysis.Perfect.Characters) / multiplier), FuzzyTypeMatch.Perfect,
                                         projectInfo.SourceLanguage, analysisFile.TargetLanguage, project.PONumber, 0, 0, convertIntoUnit ?? charsUnitId);
 
-                                    FillCountData(unitOfWork, items, projectInfo, fuzzyScheme, (int)((decimal)(analysis.Repetitions.Words + analysis.Repetitions.Characters) / multiplier), FuzzyTypeMatch.Repetitions,
+                                    FillCountData(unitOfWork, items, projectInfo, fuzzyScheme, (int)((analysis.Repetitions.Words + analysis.Repetitions.Characters) / multiplier), FuzzyTypeMatch.Repetitions,
                                         projectInfo.SourceLanguage, analysisFile.TargetLanguage, project.PONumber, 0, 0, convertIntoUnit ?? charsUnitId);
 
                                     foreach (TradosAnalysisStatisticsFuzzy fuzzyAnalysis in analysis.Fuzzy)
                                     {
-                                        FillCountData(unitOfWork, items, projectInfo, fuzzyScheme, (int)((decimal)(fuzzyAnalysis.Characters + fuzzyAnalysis.Words) / multiplier), FuzzyTypeMatch.Fuzzy,
+                                        FillCountData(unitOfWork, items, projectInfo, fuzzyScheme, (int)((fuzzyAnalysis.Characters + fuzzyAnalysis.Words) / multiplier), FuzzyTypeMatch.Fuzzy,
                                             projectInfo.SourceLanguage, analysisFile.TargetLanguage, project.PONumber, fuzzyAnalysis.Min, fuzzyAnalysis.Max, convertIntoUnit ?? charsUnitId);
                                     }
                                 }
@@ -224,7 +224,7 @@ namespace EltaRix.HelpersUI
                                 // category. Each category is weighted and rounded first, and the
                                 // sum is then divided by the multiplier and truncated. Words keep the
                                 // user's unit unless converted, as in counts mode.
-                                FillCountData(unitOfWork, items, projectInfo, fuzzyScheme, (int)((decimal)countValue / multiplier), null, projectInfo.SourceLanguage, analysisFile.TargetLanguage, project.PONumber, 0, 0, sourceUnitMode == 0 ? convertIntoUnit : convertIntoUnit ?? charsUnitId);
+                                FillCountData(unitOfWork, items, projectInfo, fuzzyScheme, (int)(countValue / multiplier), null, projectInfo.SourceLanguage, analysisFile.TargetLanguage, project.PONumber, 0, 0, sourceUnitMode == 0 ? convertIntoUnit : convertIntoUnit ?? charsUnitId);
 
                             }
                         }
@@ -237,9 +237,9 @@ namespace EltaRix.HelpersUI
                     CalculationItem firstItem = itemGroup.FirstOrDefault();
                     if (firstItem == null) continue;
 
-                    items2.Add(new CalculationItem()
+                    groupedItems.Add(new CalculationItem()
                     {
-                        Sort = items2.Count + 1,
+                        Sort = groupedItems.Count + 1,
                         FuzzyType = itemGroup.Key.FuzzyType,
                         Description = firstItem.Description,
                         LanguagePair = itemGroup.Key.LanguagePair,
@@ -259,7 +259,7 @@ namespace EltaRix.HelpersUI
                     {
                         CalculationItem newItem = new CalculationItem();
                         newItem.FuzzyType = null;
-                        newItem.Sort = items2.Count + 1;
+                        newItem.Sort = groupedItems.Count + 1;
                         newItem.TradosProjectId = projectInfo.Id;
                         newItem.TradosProjectName = projectInfo.Name;
                         newItem.Description = projectInfo.Name;
@@ -276,11 +276,11 @@ namespace EltaRix.HelpersUI
                         // work, so the line refers to objects from its session.
                         if (item.ServiceType != null) newItem.WorkType = unitOfWork.GetObjectByKey<Service>(item.ServiceType.Id);
                         if (item.LanguagePair != null) newItem.LanguagePair = unitOfWork.GetObjectByKey<LanguageCombination>(item.LanguagePair.Id);
-                        items2.Add(newItem);
+                        groupedItems.Add(newItem);
                     }
                 }
             }
-            return items2;
+            return groupedItems;
         }
         /// <summary>
         /// Weights a count by the scheme's factor for one match category. Fuzzy categories must
@@ -304,7 +304,7 @@ namespace EltaRix.HelpersUI
                 // The factor is a percentage and the result is rounded to a whole count. For
                 // example, 1000 words at a factor of 30 gives 300, and 7 words at 30 gives 2.1,
                 // which rounds to 2.
-                return (int)Math.Round((decimal)count * item.Factor / 100, 0);
+                return (int)Math.Round(count * item.Factor / 100, 0);
             }
             // If the scheme has no entry for this category or fuzzy band, the count is left
             // unweighted, as if the factor were 100.
