@@ -215,13 +215,13 @@ namespace EltaRix
 
     private List<string> GetUrlsCore(Predicate<string> method)
     {
-      List<string> udls = new List<string>();
+      List<string> urls = new List<string>();
       // Reloaded because the Printing templates page deletes rows through its own unit of work.
       items.Reload();
       foreach (ReportTemplate item in Items)
         if (method == null || method(item.Id.ToString()))
-          udls.Add(item.Name);
-      return udls;
+          urls.Add(item.Name);
+      return urls;
     }
   }
 }

@@ -190,8 +190,7 @@ namespace EltaRix.Views
                         }
                         else if (page.Tag is KeyValuePair<string, Guid>)
                         {
-                            var tmp = (KeyValuePair<string, Guid>)page.Tag;
-                            (ctr as IPageSupportRefresh).CurrentId = tmp.Value;
+                            (ctr as IPageSupportRefresh).CurrentId = ((KeyValuePair<string, Guid>)page.Tag).Value;
                             (ctr as IPageSupportRefresh).Clone = true;
 
                         }
