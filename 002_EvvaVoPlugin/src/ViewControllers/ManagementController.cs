@@ -48,10 +48,10 @@ namespace EvvaVo_Plug_in.ViewControllers
             ProjectsController projectsController = SdlTradosStudio.Application.GetController<ProjectsController>();
 
             if (projectsController != null)
-                projectsController.ProjectsChanged += Pc_ProjectsChanged;
+                projectsController.ProjectsChanged += ProjectsController_ProjectsChanged;
         }
 
-        private void Pc_ProjectsChanged(object sender, EventArgs e)
+        private void ProjectsController_ProjectsChanged(object sender, EventArgs e)
         {
             // Runs at most once per minute: a change at 10:00:30 after a sync at 10:00:00 is
             // dropped and not retried later.
@@ -63,9 +63,9 @@ namespace EvvaVo_Plug_in.ViewControllers
             try
             {
                 // SyncProjects gets its own Session; each returned project gets one notification.
-                var tProjects = HelpersUI.SyncProjects(new Session()); // First, the plugin database is updated, and result is stored for further notifications.
+                var newProjects = HelpersUI.SyncProjects(new Session()); // First, the plugin database is updated, and result is stored for further notifications.
 
-                foreach(TradosProjectDb projectDb in tProjects)
+                foreach(TradosProjectDb projectDb in newProjects)
                 {
                     // Create a notification and its visual controls
 
@@ -80,23 +80,23 @@ namespace EvvaVo_Plug_in.ViewControllers
 
                     // Action button
 
-                    var primaryAction1 = new RelayCommand(() => { this.Notification_CreateInvoice(notification); });
+                    var invoiceAction = new RelayCommand(() => { this.Notification_CreateInvoice(notification); });
 
-                    primaryAction1.CommandText = "Create an invoice";
-                    primaryAction1.CommandToolTip = "Allows to create a new invoice for a specified project";
-                    primaryAction1.CommandIcon = PluginResources.Invoice;
+                    invoiceAction.CommandText = "Create an invoice";
+                    invoiceAction.CommandToolTip = "Allows to create a new invoice for a specified project";
+                    invoiceAction.CommandIcon = PluginResources.Invoice;
 
-                    notification.Action = primaryAction1;
+                    notification.Action = invoiceAction;
 
                     // Link button
 
-                    var primaryAction2 = new RelayCommand(() => { this.Notification_CreateQuote(notification); });
+                    var quoteAction = new RelayCommand(() => { this.Notification_CreateQuote(notification); });
 
-                    primaryAction2.CommandText = "Create a quote";
-                    primaryAction2.CommandToolTip = "Allows to create a new quote for a specified project";
-                    primaryAction2.CommandIcon = PluginResources.Quote;
+                    quoteAction.CommandText = "Create a quote";
+                    quoteAction.CommandToolTip = "Allows to create a new quote for a specified project";
+                    quoteAction.CommandIcon = PluginResources.Quote;
 
-                    notification.LinkAction = primaryAction2;
+                    notification.LinkAction = quoteAction;
 
                     _notificationGroup.Notifications.Add(notification);
                 }
