@@ -33,15 +33,15 @@ namespace EvvaVo_Plug_in
             {
                 // The named pipe has no transport security, and all three size limits are raised
                 // to int.MaxValue so that large analysis payloads fit.
-                var ns = new NetNamedPipeBinding(NetNamedPipeSecurityMode.None);
-                ns.MaxReceivedMessageSize = int.MaxValue; // The maximum bytes allowed
-                ns.MaxBufferPoolSize = int.MaxValue;
-                ns.MaxBufferSize = int.MaxValue;
+                var binding = new NetNamedPipeBinding(NetNamedPipeSecurityMode.None);
+                binding.MaxReceivedMessageSize = int.MaxValue; // The maximum bytes allowed
+                binding.MaxBufferPoolSize = int.MaxValue;
+                binding.MaxBufferSize = int.MaxValue;
 
                 // This address must match the endpoint that the main application hosts. The
                 // channel is created on every call.
-                var cf = new ChannelFactory<ITradosPluginResponder>(ns, new EndpointAddress("net.pipe://localhost/TradosPluginResponder/TradosPluginResponder"));
-                var channel = cf.CreateChannel();
+                var factory = new ChannelFactory<ITradosPluginResponder>(binding, new EndpointAddress("net.pipe://localhost/TradosPluginResponder/TradosPluginResponder"));
+                var channel = factory.CreateChannel();
 
                 // set up long running method timeout
                 ((IContextChannel)channel).OperationTimeout = TimeSpan.FromMinutes(5);
@@ -299,21 +299,21 @@ namespace EvvaVo_Plug_in
                         result.Add(analysisObject);
                     }
                     // Update counters in analysis object according to
-                    var perfectAndInContext = tradosAnalysis.Analysis;
+                    var counts = tradosAnalysis.Analysis;
                     // In-context exact and perfect matches are added to the context counters
-                    analysisObject.ContextChars += perfectAndInContext.InContextExact.Characters + perfectAndInContext.Perfect.Characters;
-                    analysisObject.ContextWords += perfectAndInContext.InContextExact.Words + perfectAndInContext.Perfect.Words;
-                    analysisObject.ExactChars += perfectAndInContext.Exact.Characters;
-                    analysisObject.ExactWords += perfectAndInContext.Exact.Words;
-                    analysisObject.NewChars += perfectAndInContext.New.Characters;
-                    analysisObject.NewWords += perfectAndInContext.New.Words;
-                    analysisObject.RepetitionsChars += perfectAndInContext.Repetitions.Characters;
-                    analysisObject.RepetitionsWords += perfectAndInContext.Repetitions.Words;
+                    analysisObject.ContextChars += counts.InContextExact.Characters + counts.Perfect.Characters;
+                    analysisObject.ContextWords += counts.InContextExact.Words + counts.Perfect.Words;
+                    analysisObject.ExactChars += counts.Exact.Characters;
+                    analysisObject.ExactWords += counts.Exact.Words;
+                    analysisObject.NewChars += counts.New.Characters;
+                    analysisObject.NewWords += counts.New.Words;
+                    analysisObject.RepetitionsChars += counts.Repetitions.Characters;
+                    analysisObject.RepetitionsWords += counts.Repetitions.Words;
                     // Handle fuzzy sums, per target language
                     List<TradosAnalysisFuzzy> collectionFuzzies = (analysisObject.Fuzzies ?? new TradosAnalysisFuzzy[0]).ToList();
-                    if (perfectAndInContext.Fuzzy.Any())
+                    if (counts.Fuzzy.Any())
                     {
-                        foreach (var fuzzyCountData in perfectAndInContext.Fuzzy)
+                        foreach (var fuzzyCountData in counts.Fuzzy)
                         {
                             // Find or create TradosAnalysisFuzzy
                             TradosAnalysisFuzzy fuzzy = collectionFuzzies
@@ -383,10 +383,10 @@ namespace EvvaVo_Plug_in
             frm.comboLanguages.Items.Add(new TradosPluginLanguageDomain() {Iso = string.Empty, LanguageName = "All"});
 
             var targetLangs = selected.GetProjectInfo().TargetLanguages;
-            foreach (var langs in targetLangs)
+            foreach (var targetLang in targetLangs)
             {
                 frm.comboLanguages.Items.Add(
-                    new TradosPluginLanguageDomain() {Iso = langs.IsoAbbreviation, LanguageName = langs.DisplayName});
+                    new TradosPluginLanguageDomain() {Iso = targetLang.IsoAbbreviation, LanguageName = targetLang.DisplayName});
             }
             // "All" is the preselected entry.
             frm.comboLanguages.SelectedIndex = 0;
@@ -460,13 +460,13 @@ namespace EvvaVo_Plug_in
 	        frm.comboLanguages.Items.Add(new TradosPluginLanguageDomain() {Iso = string.Empty, LanguageName = "All" });
 
 			var targetLangs = selected.GetProjectInfo().TargetLanguages;
-            foreach (var langs in targetLangs)
+            foreach (var targetLang in targetLangs)
             {
                 frm.comboLanguages.Items.Add(
                     new TradosPluginLanguageDomain()
                     {
-	                    Iso = langs.IsoAbbreviation,
-	                    LanguageName = langs.DisplayName
+	                    Iso = targetLang.IsoAbbreviation,
+	                    LanguageName = targetLang.DisplayName
                     });
             }
             frm.comboLanguages.SelectedIndex = 0;
@@ -497,13 +497,13 @@ namespace EvvaVo_Plug_in
 	            }
 
                 // Determine target languages
-                List<Language> langCombinations = new List<Language>();
+                List<Language> jobLanguages = new List<Language>();
 	            // Index 0 is "All": one job is created for each project target language.
 	            if (frm.comboLanguages.SelectedIndex == 0)
 	            {
 		            foreach (var lang in selected.GetProjectInfo().TargetLanguages)
 		            {
-			            langCombinations.Add(lang);
+			            jobLanguages.Add(lang);
 		            }
 	            }
 	            else
@@ -514,7 +514,7 @@ namespace EvvaVo_Plug_in
 		            try
 		            {
 			            Language lang = new Language(targetLangObj.Iso);
-			            langCombinations.Add(lang);
+			            jobLanguages.Add(lang);
 		            }
 		            catch
 		            {
@@ -528,9 +528,9 @@ namespace EvvaVo_Plug_in
 
                 // Each language is sent as a separate CreateJob call. A failure for one language
                 // does not stop the rest, and all outcomes are gathered for one summary.
-                foreach (Language langCombination in langCombinations)
+                foreach (Language jobLanguage in jobLanguages)
                 {
-                    var job = Helpers.PrepareJob(selected, langCombination);
+                    var job = Helpers.PrepareJob(selected, jobLanguage);
                     // The term is taken from the form rather than the project due date copied by
                     // PrepareJob.
                     job.Term = frm.dateDeadline.Value.Date + frm.dateDeadlineTime.Value.TimeOfDay;
@@ -561,12 +561,12 @@ namespace EvvaVo_Plug_in
                     if (result.Key)
                     {
                         countSuccess++;
-                        sb.AppendLine(langCombination.DisplayName + ": success");
+                        sb.AppendLine(jobLanguage.DisplayName + ": success");
                     }
                     else
                     {
                         countFail++;
-                        sb.AppendLine(langCombination.DisplayName + ": failed (" + result.Value + ")");
+                        sb.AppendLine(jobLanguage.DisplayName + ": failed (" + result.Value + ")");
                     }
                 }
 
@@ -678,28 +678,28 @@ namespace EvvaVo_Plug_in
 
             // Get ID's for each project selected
             Session session = new Session();
-            var trados = new List<EltaRix.NonPersistent.TradosProjectDomain>();
-            foreach (var cSelectedProject in projects.SelectedProjects)
+            var tradosProjects = new List<EltaRix.NonPersistent.TradosProjectDomain>();
+            foreach (var selectedProject in projects.SelectedProjects)
             {
                 // Projects are matched to records by file path. Selected projects without a stored
                 // record are skipped, and if none match, the error message is shown instead of the
                 // editor.
-                var projectDb = session.Query<EltaRix.Model.Other.TradosProjectDb>().FirstOrDefault(x => x.FilePath == cSelectedProject.FilePath);
+                var projectDb = session.Query<EltaRix.Model.Other.TradosProjectDb>().FirstOrDefault(x => x.FilePath == selectedProject.FilePath);
                 if (projectDb == null) continue;
-                var tradosProi = new EltaRix.NonPersistent.TradosProjectDomain
+                var tradosProject = new EltaRix.NonPersistent.TradosProjectDomain
                 {
                     Id = projectDb.Id,
-                    FilePath = cSelectedProject.FilePath,
+                    FilePath = selectedProject.FilePath,
                     PONumber = projectDb.PONumber
                 };
                 if (projectDb.Customer != null)
-                    tradosProi.CustomerId = projectDb.Customer.Id;
+                    tradosProject.CustomerId = projectDb.Customer.Id;
 
                 // Group project time domains collection
                 var groupByService = projectDb.TradosProjectDbTimeCollection.GroupBy(x => new { Service = x.ServiceType, Language = x.LanguagePair });
                 foreach (var group in groupByService)
                 {
-                    tradosProi.TotalMins.Add(new EltaRix.NonPersistent.TradosProjectDomainTime()
+                    tradosProject.TotalMins.Add(new EltaRix.NonPersistent.TradosProjectDomainTime()
                     {
                         ServiceType = group.Key.Service,
                         LanguagePair = group.Key.Language,
@@ -707,11 +707,11 @@ namespace EvvaVo_Plug_in
                     });
                 }
 
-                trados.Add(tradosProi);
+                tradosProjects.Add(tradosProject);
             }
             session.Dispose();
 
-            if (trados.Any())
+            if (tradosProjects.Any())
             {
                 // Check if the page already exists
                 var pageInvoice =
@@ -722,15 +722,15 @@ namespace EvvaVo_Plug_in
                 {
                     // Initialize page (using EvvaVo methods)
                     var view = new EltaRix.Views.InvoiceEdit();
-                    view.Tag = trados;
-                    view.BaseTradosProjects = trados;
+                    view.Tag = tradosProjects;
+                    view.BaseTradosProjects = tradosProjects;
                     pageInvoice = EltaRix.Views.MainView.Navigator.AddPage(view);
                     pageInvoice.Name = "pageInvoiceEdit";
                     pageInvoice.ControlName = "InvoiceEdit";
                 }
 
                 // Set collection as page tag and switch to it
-                pageInvoice.Tag = trados;
+                pageInvoice.Tag = tradosProjects;
                 EltaRix.Views.MainView.Navigator.SelectedPage = pageInvoice;
                 // Activating after the page is selected brings the management view, with the
                 // editor showing, to the front.
@@ -758,23 +758,23 @@ namespace EvvaVo_Plug_in
 
             // Get ID's for each project selected
             Session session = new Session();
-            var trados = new List<EltaRix.NonPersistent.TradosProjectDomain>();
-            foreach (var cSelectedProject in projects.SelectedProjects)
+            var tradosProjects = new List<EltaRix.NonPersistent.TradosProjectDomain>();
+            foreach (var selectedProject in projects.SelectedProjects)
             {
                 // Same file-path matching as the invoice action. No customer id is copied here.
-                var projectDb = session.Query<EltaRix.Model.Other.TradosProjectDb>().FirstOrDefault(x => x.FilePath == cSelectedProject.FilePath);
+                var projectDb = session.Query<EltaRix.Model.Other.TradosProjectDb>().FirstOrDefault(x => x.FilePath == selectedProject.FilePath);
                 if (projectDb == null) continue;
-                var tradosProi = new EltaRix.NonPersistent.TradosProjectDomain
+                var tradosProject = new EltaRix.NonPersistent.TradosProjectDomain
                 {
                     Id = projectDb.Id,
-                    FilePath = cSelectedProject.FilePath,
+                    FilePath = selectedProject.FilePath,
                     PONumber = projectDb.PONumber
                 };
                 // Group project time domains collection
                 var groupByService = projectDb.TradosProjectDbTimeCollection.GroupBy(x => new { Service = x.ServiceType, Language = x.LanguagePair });
                 foreach (var group in groupByService)
                 {
-                    tradosProi.TotalMins.Add(new EltaRix.NonPersistent.TradosProjectDomainTime()
+                    tradosProject.TotalMins.Add(new EltaRix.NonPersistent.TradosProjectDomainTime()
                     {
                         ServiceType = group.Key.Service,
                         LanguagePair = group.Key.Language,
@@ -782,11 +782,11 @@ namespace EvvaVo_Plug_in
                     });
                 }
 
-                trados.Add(tradosProi);
+                tradosProjects.Add(tradosProject);
             }
             session.Dispose();
 
-            if (trados.Any())
+            if (tradosProjects.Any())
             {
                 // Check if the page already exists
                 var pageQuote =
@@ -797,15 +797,15 @@ namespace EvvaVo_Plug_in
                 {
                     // Initialize page (using EvvaVo methods)
                     var view = new EltaRix.Views.QuoteEdit();
-                    view.Tag = trados;
-                    view.BaseTradosProjects = trados;
+                    view.Tag = tradosProjects;
+                    view.BaseTradosProjects = tradosProjects;
                     pageQuote = EltaRix.Views.MainView.Navigator.AddPage(view);
                     pageQuote.Name = "pageQuoteEdit";
                     pageQuote.ControlName = "QuoteEdit";
                 }
 
                 // Set collection as page tag and switch to it
-                pageQuote.Tag = trados;
+                pageQuote.Tag = tradosProjects;
                 EltaRix.Views.MainView.Navigator.SelectedPage = pageQuote;
                 mc.Activate();
                 mc.viewContent.Focus();
