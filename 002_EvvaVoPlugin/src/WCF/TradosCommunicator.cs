@@ -64,8 +64,7 @@ namespace EvvaVo_Plug_in.WCF
                     projects.Add(p);
                 }
             }
-            string projectsString = Newtonsoft.Json.JsonConvert.SerializeObject(projects);
-            return projectsString;
+            return JsonConvert.SerializeObject(projects);
         }
 
         public KeyValuePair<bool, string> CreateProject(string name, string description, string sourceLanguage,
@@ -86,8 +85,7 @@ namespace EvvaVo_Plug_in.WCF
             {
                 foreach (string lang in targetLanguages)
                 {
-                    var tLang = new Language(lang);
-                    targetLangs.Add(tLang);
+                    targetLangs.Add(new Language(lang));
                 }
                 pi.TargetLanguages = targetLangs.ToArray();
             }
@@ -104,7 +102,7 @@ namespace EvvaVo_Plug_in.WCF
                 DevExpress.XtraEditors.XtraMessageBox.Show("Can't determine target languages. Please check that you provided correct ISO code for all target languages.");
                 return new KeyValuePair<bool, string>(false, "Wrong target language code");
             }
-            var projectsFolder = Environment.GetFolderPath(Environment.SpecialFolder.Personal).ToString() + System.IO.Path.DirectorySeparatorChar + "Studio 2017" + @"\Projects\";
+            var projectsFolder = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + System.IO.Path.DirectorySeparatorChar + "Studio 2017" + @"\Projects\";
             var projectFolder = projectsFolder + name + @"\";
             if (!IsInsideFolder(projectFolder, projectsFolder))
             {
@@ -294,8 +292,7 @@ namespace EvvaVo_Plug_in.WCF
         public string GetAnalysisFromFile(string analysisFile)
         {
             if (!System.IO.File.Exists(analysisFile)) return null;
-            var a = Helpers.ParseJobAnalysisFile(analysisFile);
-            return JsonConvert.SerializeObject(a);
+            return JsonConvert.SerializeObject(Helpers.ParseJobAnalysisFile(analysisFile));
         }
 
         public string GetAnalysis(string projectPath)
